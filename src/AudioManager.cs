@@ -1,34 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum AudioAction {
-    NormalButton,
-    LevelClear,
-    Order,
-    ShuffleStart,
-    SmallLevelCompleted,
-    //提示
-    HintWord,
-    RightOrder,
-    RepeatOrder,
-    WrongOrder,
-    TouchWordBlock,
-
-    PanelOut,
-    PanelIn,
-
-	Match,
-	MatchSuccess,
-	OpponentRightOrder,
-	PVPWin,
-	PVPLose,
-
-	StampMedal,
-
-	ProgressBarAdd,
-	LevelUp
-}
-
 /// <summary>
 /// Plays effects on audioSourceNormal and loops on audioSourceBg. Awake publishes the singleton.
 /// </summary>

@@ -176,7 +176,7 @@ public class GameController : MonoBehaviour
         {
 			gameLayerGo.SetActive(false);
 
-			if (GameInfo._instance.gameType == GameType.PracticeType)
+			if (GameInfo._instance.gameType == GameType.BattleType)
 			{
 				PluginUtils.PluginTask(PluginTaskType.ShowInterstitialParam, "backmain");
 			}
@@ -497,7 +497,7 @@ public class GameController : MonoBehaviour
     //login response handler
     private void OnLoginResponse(NetWorkManager.ResponseType type, bool isSuccess)
     {
-        if(type== NetWorkManager.ResponseType.AUTO_LOGIN_OR_LOGIN)
+        if(type== NetWorkManager.ResponseType.LOGIN)
         {
             // Login retries by calling AutoLogin again right away, with no delay or retry limit.
             if (!isSuccess)

@@ -132,10 +132,20 @@ public class GamePlayer
 }
 
 
-public class FriendRecord
+public class GameFriends
 {
+    public ulong playerId;
+    public string name = String.Empty;
     // 我的得分
     public int myScore;
     // 我朋友的得分
-    public int firendScroe;
+    public int friendScore;
+
+    public GameFriends(ulong playerId, string name)
+    {
+        this.playerId = playerId;
+        this.name = name;
+    }
+
+    public GameFriends() { }
 }

@@ -4,7 +4,6 @@ using System.Collections;
 using PVPSdk;
 using System;
 using System.Collections.Generic;
-using PVPSdk.View;
 using System.Text;
 
 public class PVPManager : MonoBehaviour 

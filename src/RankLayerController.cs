@@ -255,7 +255,7 @@ public class RankLayerController : PanelController
 
     public override void ShowAD()
     {
-        if (GameInfo._instance.currentLayer == GameLayer.MainLayer)
+        if (GameInfo._instance.currentLayer == CurrentLayer.HomeLayer)
         {
             PluginUtils.PluginTask(PluginTaskType.ShowInterstitialParam, "backmain");
         }

@@ -35,7 +35,7 @@ public class RatePanelController : PanelController
 			return;
 		}
 		this.hadClickLaterButton = true;
-		if (GameInfo._instance.gameType == GameType.Battle)
+		if (GameInfo._instance.gameType == GameType.BattleType)
 		{
 			// A missing key reads as 0, so the first "later" stores 1.
 			int num = PlayerPrefs.GetInt("battleLaterRateNum");

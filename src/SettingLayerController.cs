@@ -85,7 +85,7 @@ public class SettingLayerController : PanelController {
     public override void ShowAD()
     {
         // The interstitial is requested only when going back to the main layer.
-        if (GameInfo._instance.currentLayer == GameInfo.GameLayer.Layer_Main)
+        if (GameInfo._instance.currentLayer == CurrentLayer.HomeLayer)
         {
             PluginUtils.PluginTask(PluginTaskType.ShowInterstitialParam, "backmain");
         }
