@@ -18,9 +18,9 @@ public class MyToggle : MonoBehaviour {
         SoundOff = transform.Find("SoundOff").gameObject;
         toggle = GetComponent<Toggle>();
 
-        // Reads "SoundState", while PlayerPrefsManager sets a default for "soundState"; keys are
-        // case-sensitive, so a missing key reads 0 and the toggle starts off.
-        soundState = PlayerPrefs.GetInt("SoundState");
+        // Reads "soundState", the key PlayerPrefsManager defaults and the settings layer stores, so
+        // the toggle starts in the stored state.
+        soundState = PlayerPrefs.GetInt("soundState");
         if(soundState == 0)
         {
             toggle.isOn = false;
@@ -36,5 +36,7 @@ public class MyToggle : MonoBehaviour {
 	
     public void OnValueChange(bool isOn)
     {
+        SoundOn.SetActive(isOn);
+        SoundOff.SetActive(!isOn);
     }
 }

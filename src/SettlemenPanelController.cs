@@ -382,6 +382,14 @@ public class SettlemenPanelController : PanelController {
 		Invoke ("BackToHomeLayer", 2f);
 	}
 
+	/// <summary>
+	/// Called by Invoke by name after a refused rematch; goes home the way the feedback popup's OK
+	/// button does.
+	/// </summary>
+	private void BackToHomeLayer(){
+		PopUpPanelController._instance.OnOkButtonClickListener ();
+	}
+
 	public void OnAgreeBtnOnlick(){
 		NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent ();
 		message.type = 3;
