@@ -1,0 +1,91 @@
+// Stand-in for the Unity engine: the Java bridge. The activity is EngineLoop.CurrentActivity and
+// Java calls are calls of the public .NET method of that name.
+using System;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        internal object m_Object;
+
+        internal AndroidJavaObject(object wrapped) { m_Object = wrapped; }
+
+        public T Call<T>(string methodName, params object[] args) { return Convert<T>(Invoke(m_Object.GetType(), m_Object, methodName, args)); }
+
+        public void Call(string methodName, params object[] args) { Invoke(m_Object.GetType(), m_Object, methodName, args); }
+
+        public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Invoke(StaticType, null, methodName, args)); }
+
+        public void CallStatic(string methodName, params object[] args) { Invoke(StaticType, null, methodName, args); }
+
+        protected virtual Type StaticType { get { return m_Object.GetType(); } }
+
+        public virtual T GetStatic<T>(string fieldName)
+        {
+            FieldInfo f = StaticType.GetField(fieldName, BindingFlags.Public | BindingFlags.Static);
+            if (f == null) throw new InvalidOperationException("No such field: " + fieldName);
+            return Convert<T>(f.GetValue(null));
+        }
+
+        public void Dispose() { }
+
+        static T Convert<T>(object result)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)(result == null ? null : new AndroidJavaObject(result));
+            if (result == null) return default(T);
+            return result is T t ? t : (T)System.Convert.ChangeType(result, typeof(T));
+        }
+
+        static object Invoke(Type type, object target, string methodName, object[] args)
+        {
+            args = args ?? new object[0];
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] is AndroidJavaObject o) args[i] = o.m_Object;
+            }
+            BindingFlags flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
+            MethodInfo method = type.GetMethod(methodName, flags, null, Array.ConvertAll(args, a => a == null ? typeof(object) : a.GetType()), null);
+            if (method == null) throw new InvalidOperationException("No such method: " + type.Name + "." + methodName);
+            try
+            {
+                return method.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException ?? e;
+            }
+        }
+    }
+
+    // The class "com.unity3d.player.UnityPlayer" gives the activity as its "currentActivity";
+    // other classes are looked up among the loaded .NET types by full name.
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        readonly string m_ClassName;
+
+        public AndroidJavaClass(string className) : base(null) { m_ClassName = className; }
+
+        protected override Type StaticType
+        {
+            get
+            {
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type t = a.GetType(m_ClassName);
+                    if (t != null) return t;
+                }
+                throw new InvalidOperationException("No such class: " + m_ClassName);
+            }
+        }
+
+        public override T GetStatic<T>(string fieldName)
+        {
+            if (m_ClassName == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity")
+            {
+                return (T)(object)(EngineLoop.CurrentActivity == null ? null : new AndroidJavaObject(EngineLoop.CurrentActivity));
+            }
+            return base.GetStatic<T>(fieldName);
+        }
+    }
+}

@@ -1,0 +1,201 @@
+// Stand-in for the Unity engine: Transform and RectTransform (rotation is kept but does not move
+// children; world position is the parent's position plus the parent's scale times the local one).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        [SerializeField] internal Vector3 m_LocalPosition;
+        [SerializeField] internal Vector3 m_LocalEulerAngles;
+        [SerializeField] internal Vector3 m_LocalScale = Vector3.one;
+        internal Transform m_Parent;
+        internal readonly List<Transform> m_Children = new List<Transform>();
+
+        internal Transform() { }
+
+        public Transform parent
+        {
+            get { return m_Parent; }
+            set { SetParent(value, true); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.m_Parent != null) t = t.m_Parent;
+                return t;
+            }
+        }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == this || (p != null && p.IsChildOf(this))) return;
+            GameObject go = gameObject;
+            bool wasActive = go.activeInHierarchy;
+            Vector3 worldPosition = position, worldScale = lossyScale, worldEuler = eulerAngles;
+            Attach(p);
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                localScale = Divide(worldScale, p != null ? p.lossyScale : Vector3.one);
+                eulerAngles = worldEuler;
+            }
+            bool nowActive = go.activeInHierarchy;
+            if (!wasActive && nowActive) EngineLoop.Activate(go);
+            else if (wasActive && !nowActive) EngineLoop.Deactivate(go);
+        }
+
+        // Moves this transform under p (last child) without touching local values or life cycle.
+        internal void Attach(Transform p)
+        {
+            if (m_Parent != null) m_Parent.m_Children.Remove(this);
+            m_Parent = p;
+            if (p != null) p.m_Children.Add(this);
+        }
+
+        public int childCount { get { return m_Children.Count; } }
+
+        public Transform GetChild(int index) { return m_Children[index]; }
+
+        // A path of child names ("a/b"); inactive children are found too.
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform child in t.m_Children)
+                {
+                    if (child.name == part) { next = child; break; }
+                }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        List<Transform> Siblings { get { return m_Parent != null ? m_Parent.m_Children : null; } }
+
+        public int GetSiblingIndex()
+        {
+            if (m_Parent != null) return m_Parent.m_Children.IndexOf(this);
+            int i = 0;
+            foreach (GameObject go in EngineLoop.Roots())
+            {
+                if (go.transform == this) return i;
+                i++;
+            }
+            return 0;
+        }
+
+        public void SetSiblingIndex(int index)
+        {
+            List<Transform> s = Siblings;
+            if (s == null) return;
+            s.Remove(this);
+            s.Insert(Mathf.Clamp(index, 0, s.Count), this);
+        }
+
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t != null; t = t.m_Parent)
+            {
+                if (t == p) return true;
+            }
+            return false;
+        }
+
+        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
+
+        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+
+        public Vector3 position
+        {
+            get { return m_Parent == null ? m_LocalPosition : m_Parent.position + Vector3.Scale(m_Parent.lossyScale, m_LocalPosition); }
+            set { m_LocalPosition = m_Parent == null ? value : Divide(value - m_Parent.position, m_Parent.lossyScale); }
+        }
+
+        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+
+        public Vector3 lossyScale
+        {
+            get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return m_LocalEulerAngles; }
+            set { m_LocalEulerAngles = Wrap(value); }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return m_Parent == null ? m_LocalEulerAngles : Wrap(m_Parent.eulerAngles + m_LocalEulerAngles); }
+            set { m_LocalEulerAngles = Wrap(m_Parent == null ? value : value - m_Parent.eulerAngles); }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return Quaternion.Euler(m_LocalEulerAngles); }
+            set { localEulerAngles = value.eulerAngles; }
+        }
+
+        public Quaternion rotation
+        {
+            get { return Quaternion.Euler(eulerAngles); }
+            set { eulerAngles = value.eulerAngles; }
+        }
+
+        public void Rotate(Vector3 eulers) { localEulerAngles = m_LocalEulerAngles + eulers; }
+
+        public void Translate(Vector3 translation) { m_LocalPosition += translation; }
+
+        static Vector3 Wrap(Vector3 v)
+        {
+            return new Vector3(Mathf.Repeat(v.x, 360f), Mathf.Repeat(v.y, 360f), Mathf.Repeat(v.z, 360f));
+        }
+
+        internal static Vector3 Divide(Vector3 a, Vector3 b)
+        {
+            return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
+        }
+    }
+
+    // The rect is sizeDelta wide and high around the pivot; anchors are kept but not applied.
+    public sealed class RectTransform : Transform
+    {
+        [SerializeField] Vector2 m_SizeDelta = new Vector2(100f, 100f);
+        [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+        [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
+        [SerializeField] Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
+
+        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
+
+        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
+
+        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
+
+        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
+
+        public Vector2 anchoredPosition
+        {
+            get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
+            set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
+        }
+
+        public Rect rect
+        {
+            get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); }
+        }
+    }
+}
