@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: the Java bridge. The activity is EngineLoop.CurrentActivity and
-// Java calls are calls of the public .NET method of that name.
+// Stand-in for the Unity engine: the Java bridge, reaching .NET objects by method name.
 using System;
 using System.Reflection;
 
@@ -37,6 +36,17 @@ namespace UnityEngine
             return result is T t ? t : (T)System.Convert.ChangeType(result, typeof(T));
         }
 
+        static bool Accepts(ParameterInfo[] parameters, object[] args)
+        {
+            if (parameters.Length != args.Length) return false;
+            for (int i = 0; i < args.Length; i++)
+            {
+                Type p = parameters[i].ParameterType;
+                if (args[i] == null ? p.IsValueType : !p.IsInstanceOfType(args[i])) return false;
+            }
+            return true;
+        }
+
         static object Invoke(Type type, object target, string methodName, object[] args)
         {
             args = args ?? new object[0];
@@ -45,7 +55,7 @@ namespace UnityEngine
                 if (args[i] is AndroidJavaObject o) args[i] = o.m_Object;
             }
             BindingFlags flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
-            MethodInfo method = type.GetMethod(methodName, flags, null, Array.ConvertAll(args, a => a == null ? typeof(object) : a.GetType()), null);
+            MethodInfo method = Array.Find(type.GetMethods(flags), m => m.Name == methodName && Accepts(m.GetParameters(), args));
             if (method == null) throw new InvalidOperationException("No such method: " + type.Name + "." + methodName);
             try
             {

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: the frame loop (life cycle, coroutines, Invoke, destroys, scene
-// loads) and the driver the host and the tests use.
+// Stand-in for the Unity engine: the frame loop and the driver the host and the tests use.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;

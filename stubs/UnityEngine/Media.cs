@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: camera, canvas, rendering, textures and sprites, audio and
-// animation. Nothing is drawn or heard; the state is kept for the host to print.
+// Stand-in for the Unity engine: camera, canvas, rendering, textures, sprites, audio, animation.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: scene loading. The host builds each scene through
-// EngineLoop.SceneBuilder.
+// Stand-in for the Unity engine: scene loading (the host builds scenes via EngineLoop.SceneBuilder).
 namespace UnityEngine.SceneManagement
 {
     public struct Scene

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: input, screen, application, debug log, GUI labels and the
-// attributes scripts put on their fields.
+// Stand-in for the Unity engine: input, screen, application, debug log, GUI and attributes.
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,10 +1,11 @@
-// Stand-in for the Unity engine: Transform and RectTransform (rotation is kept but does not move
-// children; world position is the parent's position plus the parent's scale times the local one).
+// Stand-in for the Unity engine: Transform and RectTransform.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // Rotation is kept but does not move children: the world position is the parent's position
+    // plus the parent's scale times the local one.
     public class Transform : Component, IEnumerable
     {
         [SerializeField] internal Vector3 m_LocalPosition;

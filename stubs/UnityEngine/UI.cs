@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: UnityEvent and the UI components (graphics, buttons, toggles,
-// scroll views). Their state stays in fields for the host to print.
+// Stand-in for the Unity engine: UnityEvent and the UI components.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
