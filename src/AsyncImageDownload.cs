@@ -50,7 +50,7 @@ public class AsyncImageDownload : MonoBehaviour
             yield return request.SendWebRequest();
             loadingUrlSet.Remove(url);
             // A failed download is not kept, so the next request for this URL tries again.
-            if (request.isNetworkError || request.isHttpError)
+            if (request.result != UnityWebRequest.Result.Success)
             {
                 Debug.Log("Avatar download failed: " + url + " " + request.error);
                 yield break;

@@ -20,7 +20,7 @@ public class ResourcesManager
         }
     }
 
-    // Null when there is no avatar of that name; callers then leave the image as it was.
+    // Null when the art is missing; the callers then leave the image as it was.
     public Sprite GetAvatar(string name)
     {
         return Resources.Load<Sprite>("Avatar/" + name);
