@@ -53,12 +53,16 @@ namespace PVPSdk
 
         /// <summary>
         /// Called in every NetWorkManager.Awake. Makes the dispatcher once, and again when the
-        /// engine has destroyed it (a destroyed object compares equal to null).
+        /// engine has destroyed it (a destroyed object compares equal to null). Scene loads keep
+        /// it, so it is gone only after the whole world was torn down for a new start, and the
+        /// old session's connection and state go with it.
         /// </summary>
         public static void Init(string appKey)
         {
             if (dispatcher == null)
             {
+                PVP.ICM.gameServerClient.Close();
+                Clear();
                 GameObject go = new GameObject("PVPSdk");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 dispatcher = go.AddComponent<PVPDispatcher>();
