@@ -60,7 +60,6 @@ public class AnswerContainerController : MonoBehaviour
                 cellGo.transform.localPosition = new Vector3(step * (j - (word.Length - 1) / 2f), y, 0);
                 cellGo.transform.localScale = new Vector3(scale, scale, 1);
                 SetAnswerBlock(cellGo, string.Empty, answerBlockSpriteArr[0]);
-                cellGo.SetActive(true);
                 answerBlockArr[j] = cellGo;
             }
             answerBlockArrList.Add(answerBlockArr);

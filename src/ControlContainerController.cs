@@ -36,17 +36,13 @@ public class ControlContainerController : MonoBehaviour
             float angle = Mathf.PI / 2 - 2 * Mathf.PI * i / letterStr.Length;
             GameObject slotGo = Instantiate(blockSlotPrefab, transform);
             slotGo.transform.localPosition = new Vector3(radius * Mathf.Cos(angle), radius * Mathf.Sin(angle), 0);
-            slotGo.SetActive(true);
 
             GameObject blockGo = Instantiate(blockPrefab, slotGo.transform);
             blockGo.transform.localPosition = Vector3.zero;
             // Letters map to sprites by their offset from 'A', as in the selected word popup.
             blockGo.GetComponent<Image>().sprite = letterSpriteArr[(letterStr[i] - 'A') % 26];
             blockGo.GetComponentInChildren<Text>().text = letterStr[i].ToString();
-            BlockController blockController = blockGo.GetComponent<BlockController>();
-            blockController.letter = letterStr[i];
-            blockController.isSelected = false;
-            blockGo.SetActive(true);
+            blockGo.GetComponent<BlockController>().letter = letterStr[i];
             blockGoArr[i] = blockGo;
         }
     }
