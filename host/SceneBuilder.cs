@@ -295,7 +295,7 @@ namespace Host
             {
                 return (name.Contains("Image") || name.Contains("Btn") ? Pic(parent, name, shown) : Child(parent, name, 100, 100, shown)).transform;
             }
-            Component c = Child(parent, name, 100, 100, shown).AddComponent(type);
+            Component c = Child(parent, name).AddComponent(type);
             if (c is Image image && (name.Contains("Progess") || name.Contains("rogress"))) image.type = Image.Type.Filled;
             return c;
         }
