@@ -58,7 +58,29 @@ namespace Host
             for (int i = 0; i < 600 && SceneManager.GetActiveScene().buildIndex != 1; i++) Frames(1);
             LogManager log = UnityEngine.Object.FindObjectOfType<LogManager>();
             if (log != null) log.Level = LogLevel.None;
+            // Booting ends with the first sign-in answer (connected or failed), which takes real time.
+            bool answered = false;
+            Action<NetWorkManager.ResponseType, bool> onResponse = (type, ok) => answered |= type == NetWorkManager.ResponseType.LOGIN;
+            if (NetWorkManager.Instance != null) NetWorkManager.Instance.onResponse += onResponse;
+            RunUntil(() => answered, 10);
+            if (NetWorkManager.Instance != null) NetWorkManager.Instance.onResponse -= onResponse;
             Frames(FramesAfterCommand);
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds or that many real seconds have passed; tells
+        /// whether it holds. For waits on the network, whose answers take real time.
+        /// </summary>
+        public bool RunUntil(Func<bool> condition, float realSeconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > realSeconds) return false;
+                Frames(1);
+                if (Settings.FrameMs <= 0) Thread.Sleep(1);
+            }
+            return true;
         }
 
         /// <summary>
