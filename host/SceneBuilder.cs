@@ -167,17 +167,14 @@ namespace Host
             game.settlemenPanelGo = settle.gameObject;
 
             RankLayerController rank = Layer<RankLayerController>(ct, "RankLayer", false);
-            rank.scrollViewTf = Child(rank, "ScrollView", 1080, 1400).transform;
+            rank.scrollViewTf = Child(rank, "ScrollView", 1080, 1000).transform;
             rank.worldScrollViewPrefab = ScrollView("WorldScrollView");
             rank.countryScrollViewPrefab = ScrollView("CountryScrollView");
             rank.friendScrollViewPrefab = ScrollView("FriendScrollView");
-            GameObject rankItem = Prefab("RankItem", 1080, 150);
-            Fill(rankItem.AddComponent<RankLayerItemController>(), f => f == "medalImage" ? "medalImageGo" : null);
-            rank.rankLayerItmePrefab = rankItem;
-            // The header row holds only the spinner that RollWaitImageTf may look for.
-            GameObject blankItem = Prefab("RankBlankItem", 1080, 150);
-            blankItem.AddComponent<RankLayerItemController>().waitImageTf = Pic(blankItem, "waitImageTf", false).transform;
-            rank.rankLayerBlankItemPrefab = blankItem;
+            rank.rankLayerItmePrefab = RankItem("RankItem");
+            rank.rankLayerBlankItemPrefab = RankItem("RankBlankItem");
+            // The header row starts blank; the pool may later reuse it as a player row.
+            foreach (Image image in rank.rankLayerBlankItemPrefab.GetComponentsInChildren<Image>(true)) image.sprite = null;
             Fill(rank);
 
             InviteFriendsLayerController invite = Layer<InviteFriendsLayerController>(ct, "InviteFriendsLayer", false);
@@ -233,7 +230,8 @@ namespace Host
             game.ratePanelGo = rate.gameObject;
             game.howToPlayPanelGo = howToPlay.gameObject;
             Fill(game, f => f.StartsWith("myEmoji") ? "myEmojiDialogGo" : f.StartsWith("opponentEmoji") ? "opponentEmojiDialogGo"
-                : f == "noviceGuidanceTipsText" ? "noviceGuidancePopUp1Go" : null);
+                : f == "noviceGuidanceTipsText" ? "noviceGuidancePopUp1Go"
+                : f.StartsWith("playerOne") || f.StartsWith("playerTwo") || f == "scoreText" ? "battleTitleGo" : null);
             popup.selectedWordPopupBgSprite = game.selectedWordPopupBgSprite;
 
             gc.homeLayerGo = home.gameObject;
@@ -345,13 +343,24 @@ namespace Host
             return go;
         }
 
+        // A rank list: kept inactive, as RankLayerController opens each clone once its list came.
         static GameObject ScrollView(string name)
         {
-            GameObject go = Prefab(name, 1080, 1400);
+            GameObject go = Prefab(name, 1080, 1000);
+            go.SetActive(false);
             PooledScrollRect scroll = go.AddComponent<PooledScrollRect>();
             scroll.horizontal = false;
-            scroll.viewport = Size(Child(go, "Viewport"), 1080, 1400);
-            scroll.content = Size(Child(scroll.viewport, "Content"), 1080, 1400);
+            scroll.viewport = Size(Child(go, "Viewport"), 1080, 1000);
+            scroll.content = Size(Child(scroll.viewport, "Content"), 1080, 0);
+            scroll.viewport.pivot = scroll.content.pivot = new Vector2(0, 1);
+            return go;
+        }
+
+        static GameObject RankItem(string name)
+        {
+            GameObject go = Prefab(name, 1080, 100);
+            ((RectTransform)go.transform).pivot = new Vector2(0, 1);
+            Fill(go.AddComponent<RankLayerItemController>(), f => f == "medalImage" ? "medalImageGo" : null);
             return go;
         }
 
