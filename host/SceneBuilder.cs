@@ -163,6 +163,8 @@ namespace Host
                 bar.playerOneText = (Text)Get(settle, side + "PlayerOneLevelText");
                 bar.playerTwoText = (Text)Get(settle, side + "PlayerTwoLevelText");
                 Fill(bar, f => f.StartsWith("myEmoji") ? "myEmojiDialogGo" : f.StartsWith("opponentEmoji") ? "opponentEmojiDialogGo" : null);
+                // The daily panel has no second player.
+                if (side == "daily") bar.playerTwoProgressBarImage.gameObject.SetActive(false);
             }
             game.settlemenPanelGo = settle.gameObject;
 
