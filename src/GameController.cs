@@ -288,6 +288,9 @@ public class GameController : MonoBehaviour
         //no novice guidance, match a real player
         if (!GameInfo._instance.isNoviceGuidance)
         {
+            // Cleared before the request: a real player found during the wait below sets it to
+            // true, so the AI opponent does not take over once a real player is found.
+            stopAIMatching = false;
             NetWorkManager.Instance.EventMatchingGame(111);  
         }
 
@@ -317,9 +320,6 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            // Cleared before TurnOnAI starts; a matching path can set it to true so the AI
-            // opponent does not take over once a real player is found.
-            stopAIMatching = false;
             StartCoroutine("TurnOnAI");
         }
 

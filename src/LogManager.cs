@@ -49,9 +49,11 @@ class LogManager : MonoBehaviour {
 		tmpStyle.normal.textColor = Color.black;   //设置字体颜色的  
 		tmpStyle.fontSize = 30;       //当然，这是字体大小  
 
-		// Shows only the Exception and Error texts, which are filled only when m_level equals that
+		// Shows the text OnMessage builds for the current level, which holds only messages of that
 		// level, so with the default None the label stays empty.
-		GUI.Label(new Rect(0, 5, 1080, 1920), GetLogStr(LogLevel.Exception) + "\n" + GetLogStr(LogLevel.Error), tmpStyle);
+		string logStr;
+		m_logStrs.TryGetValue(m_level, out logStr);
+		GUI.Label(new Rect(0, 5, 1080, 1920), logStr, tmpStyle);
 
 	}
 	
