@@ -19,7 +19,7 @@ namespace Host
             foreach (GameObject root in EngineLoop.RootObjects) Walk(root.transform, root.name, sb);
             sb.Append("sounds:").Append(string.Concat(EngineLoop.PlayedSounds.Select(s => " " + s))).Append('\n');
             EngineLoop.PlayedSounds.Clear();
-            foreach (string label in EngineLoop.GuiLabels.Where(l => l.Trim().Length > 0))
+            foreach (string label in EngineLoop.GuiLabels.Where(l => !string.IsNullOrWhiteSpace(l)))
             {
                 sb.Append("gui: ").Append(OneLine(label.Trim())).Append('\n');
             }
