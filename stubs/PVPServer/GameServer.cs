@@ -65,8 +65,9 @@ namespace PVPServer
         /// </summary>
         public void Stop()
         {
-            http.Close();
-            tcp.Stop();
+            // A server that was never started has nothing to free.
+            http?.Close();
+            tcp?.Stop();
             lock (gate)
             {
                 foreach (Session session in sessions)
