@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -5,17 +9,64 @@ namespace Tests
     public class BootTests
     {
         [Fact]
-        public void FirstStartRegistersAGuestAndALaterStartSignsInAsTheSamePlayer()
+        public void BootReadsRemoteSettingsAndPuzzleFilesThenOpensTheMainScene()
         {
             using var game = new Game();
-            string home = game.Screen();
-            Assert.Matches(@"HomeLayer/nameText ""Guest_\d+""", home);
-            Assert.Contains(@"HomeLayer/levelText ""1""", home);
-            Assert.Contains(@"HomeLayer/randText ""Novice""", home);
-            string name = System.Text.RegularExpressions.Regex.Match(home, @"Guest_\d+").Value;
+            GameInfo info = GameInfo._instance;
+            Assert.Contains(((int)PluginTaskType.GetOnlineConfigParam, "share"), game.Session.Activity.Tasks);
+            Assert.Contains(((int)PluginTaskType.GetOnlineConfigParam, "rate"), game.Session.Activity.Tasks);
+            Assert.StartsWith("Challenge this PvP Word Online game with me!", info.shareStr);
+            Assert.Equal((2, 2), (info.winRateOLConfigNum, info.dailyRateOLConfigNum));
+            Assert.Equal(new[] { 5, 5 }, info.laterRateOLConfigNumArr);
+            foreach (List<string> list in new[] { info.battleEasyList, info.battleNormalList, info.battleHardList, info.dailyEasyList, info.dailyNormalList, info.dailyHardList })
+            {
+                Assert.NotEmpty(list);
+                foreach (string entry in list)
+                {
+                    string[] parts = entry.Split(',');
+                    Assert.All(parts.Skip(1), w => Assert.True(MadeOf(w, parts[0]), w + " is not made of " + parts[0]));
+                }
+            }
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+            Assert.Contains("Canvas/HomeLayer [HomeLayer]", game.Screen());
 
-            game.Restart();
-            Assert.Contains(name, game.Screen());
+            Reboot(game, ("share", "Beat me at words"), ("rate", "win=3}daily=4}later=6,7,8"));
+            info = GameInfo._instance;
+            Assert.Equal("Beat me at words", info.shareStr);
+            Assert.Equal((3, 4), (info.winRateOLConfigNum, info.dailyRateOLConfigNum));
+            Assert.Equal(new[] { 6, 7, 8 }, info.laterRateOLConfigNumArr);
+            Assert.NotEmpty(info.battleEasyList);
+        }
+
+        [Fact]
+        public void RemoteRateSettingTakesAnyListLengthAndIsNotAskedOnceRatingIsOff()
+        {
+            using var game = new Game();
+            Reboot(game, ("rate", "win=1}daily=0}later=9"));
+            Assert.Equal((1, 0), (GameInfo._instance.winRateOLConfigNum, GameInfo._instance.dailyRateOLConfigNum));
+            Assert.Equal(new[] { 9 }, GameInfo._instance.laterRateOLConfigNumArr);
+
+            PlayerPrefs.SetInt("neverRateState", 1);
+            game.Session.Activity.Tasks.Clear();
+            Reboot(game);
+            Assert.True(GameInfo._instance.isNeverRate);
+            Assert.Contains(((int)PluginTaskType.GetOnlineConfigParam, "share"), game.Session.Activity.Tasks);
+            Assert.DoesNotContain(((int)PluginTaskType.GetOnlineConfigParam, "rate"), game.Session.Activity.Tasks);
+        }
+
+        // The session builds the plugin afresh on each start, so settings are put in and the game
+        // goes through its boot scene again.
+        static void Reboot(Game game, params (string Name, string Value)[] settings)
+        {
+            foreach (var s in settings) game.Session.Activity.OnlineConfig[s.Name] = s.Value;
+            SceneManager.LoadScene(0);
+            game.Session.Frames(1);
+            game.Until(() => SceneManager.GetActiveScene().buildIndex == 1);
+        }
+
+        static bool MadeOf(string word, string letters)
+        {
+            return word.Length > 0 && word.GroupBy(c => c).All(g => letters.Count(c => c == g.Key) >= g.Count());
         }
     }
 }
