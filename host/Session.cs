@@ -14,7 +14,8 @@ namespace Host
 {
     /// <summary>
     /// The start's settings: the server's sign-in URI, the PlayerPrefs file, the Facebook user of
-    /// the sign-in stand-in (none: a Facebook login is cancelled) and real milliseconds per frame.
+    /// the sign-in stand-in (none: a Facebook login is cancelled), real milliseconds per frame and
+    /// the remote settings the plugin answers (none: the game's defaults).
     /// </summary>
     public class Settings
     {
@@ -22,6 +23,7 @@ namespace Host
         public string PrefsFile = "prefs.json";
         public string FacebookUser;
         public int FrameMs = 33;
+        public Dictionary<string, string> OnlineConfig = new Dictionary<string, string>();
     }
 
     /// <summary>
@@ -52,6 +54,7 @@ namespace Host
             FB.LogOut();
             Application.platform = RuntimePlatform.Android;
             Activity = new AndroidPlugin.PluginActivity();
+            foreach (KeyValuePair<string, string> setting in settings.OnlineConfig) Activity.OnlineConfig[setting.Key] = setting.Value;
             EngineLoop.CurrentActivity = Activity;
             EngineLoop.SceneBuilder = SceneBuilder.Build;
             SceneManager.LoadScene(0);
