@@ -73,6 +73,7 @@ namespace Tests
             g.Do("key escape", "wait 1");
             Assert.Null(Session.Find("Canvas/SettingLayer"));
         }
+
         [Fact(Skip = "first-commit fault, requests-tests.md td-1")]
         public void AButtonTappedWhileADragSnapsShowsThePageItsDotNames()
         {
