@@ -126,6 +126,8 @@ public class HowToPlayLayerController : PanelController, IBeginDragHandler, IEnd
         {
             pageIndex--;
             IndexHandler();
+            // The jump ends any snap still easing toward a dragged-to page.
+            isHasDrag = false;
             // The buttons jump straight to the page with no easing.
             scrollRect.horizontalNormalizedPosition = pageArray[pageIndex];
         }
@@ -142,6 +144,7 @@ public class HowToPlayLayerController : PanelController, IBeginDragHandler, IEnd
         {
             pageIndex++;
             IndexHandler();
+            isHasDrag = false;
             scrollRect.horizontalNormalizedPosition = pageArray[pageIndex];
         }
     }

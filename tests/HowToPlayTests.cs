@@ -74,7 +74,7 @@ namespace Tests
             Assert.Null(Session.Find("Canvas/SettingLayer"));
         }
 
-        [Fact(Skip = "first-commit fault, requests-tests.md td-1")]
+        [Fact]
         public void AButtonTappedWhileADragSnapsShowsThePageItsDotNames()
         {
             using var g = Open();
