@@ -1,0 +1,93 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class RankTests
+    {
+        const string Row = @"ScrollView/{0}ScrollView\(Clone\)/Viewport/Content/RankItem\(Clone\)/";
+
+        /// <summary>
+        /// The ranks of the rows the list shows, top to bottom.
+        /// </summary>
+        static int[] Ranks(string screen, string list)
+        {
+            return Regex.Matches(screen, string.Format(Row, list) + @"rankText ""(\d+)""").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+        }
+
+        static void AssertMedals(string screen, string list)
+        {
+            string row = string.Format(Row, list);
+            Assert.Equal(3, Regex.Matches(screen, row + "medalImageGo/medalImage").Count);
+            Assert.Matches(row + @"medalImageGo/medalImage \[goldSprite\]\n[^\n]*/rankText ""1""", screen);
+            Assert.Matches(row + @"medalImageGo/medalImage \[sliverSprite\]\n[^\n]*/rankText ""2""", screen);
+            Assert.Matches(row + @"medalImageGo/medalImage \[bronzeSprite\]\n[^\n]*/rankText ""3""", screen);
+            Assert.Matches(row + @"rankBgGo \[rankBgGo\]\n[^\n]*/rankText ""4""", screen);
+        }
+
+        [Fact]
+        public void RankListsComeFromTheServerPageByPageAndKeepTheBestRanks()
+        {
+            // 25 guests with the same score: the server ranks them by id, so Guest_5 is 5th.
+            using var server = new TestServer();
+            for (int i = 0; i < 4; i++) using (new Game(server: server)) { }
+            using var g = new Game(server: server);
+            for (int i = 0; i < 20; i++) using (new Game(server: server)) { }
+            g.Restart();
+            // A better country rank seen before is kept; no world rank yet.
+            PlayerPrefs.SetInt("bestCountryRank", 3);
+
+            g.Do("tap HomeLayer OnRankBtnClickListener");
+            g.Until(() => Ranks(g.Screen(), "World").Length > 0);
+            string s = g.Screen();
+            Assert.Equal(Enumerable.Range(1, 19), Ranks(s, "World"));
+            AssertMedals(s, "World");
+            Assert.Matches(string.Format(Row, "World") + @"playerNameText ""Guest_5""", s);
+            Assert.Contains(@"RankLayer/rankText ""5""", s);
+            Assert.Contains(@"RankLayer/playerOneNameText ""Guest_5""", s);
+            Assert.Contains(@"RankLayer/winsText ""Wins:0""", s);
+            Assert.Contains("RankLayer/worldBtnImage [worldBtnPressSprite]", s);
+
+            // At the end of the first page of 20 the next one is asked for.
+            g.Do("scroll WorldScrollView(Clone) 0");
+            g.Until(() => Ranks(g.Screen(), "World").Contains(25));
+            g.Do("scroll WorldScrollView(Clone) 0", "wait 0.5");
+            s = g.Screen();
+            int[] ranks = Ranks(s, "World");
+            Assert.Equal(Enumerable.Range(ranks[0], 26 - ranks[0]), ranks);
+            Assert.Matches(string.Format(Row, "World") + @"playerNameText ""Guest_25""", s);
+            Assert.DoesNotContain("waitImageTf", s);
+            // Back at the top, rows handed back by the pool show the first players again.
+            g.Do("scroll WorldScrollView(Clone) 1");
+            s = g.Screen();
+            Assert.Equal(Enumerable.Range(1, 19), Ranks(s, "World"));
+            AssertMedals(s, "World");
+
+            g.Do("tap RankLayer OnCountryButtonClickListener");
+            g.Until(() => Ranks(g.Screen(), "Country").Length > 0);
+            s = g.Screen();
+            Assert.Equal(Enumerable.Range(1, 19), Ranks(s, "Country"));
+            AssertMedals(s, "Country");
+            Assert.DoesNotContain("WorldScrollView", s);
+            Assert.Contains(@"RankLayer/rankText ""5""", s);
+
+            g.Do("tap RankLayer OnFriendButtonClickListener");
+            g.Until(() => Ranks(g.Screen(), "Friend").Length > 0);
+            s = g.Screen();
+            // A guest has no friends: the list is the player alone.
+            Assert.Equal(new[] { 1 }, Ranks(s, "Friend"));
+            Assert.Matches(string.Format(Row, "Friend") + @"medalImageGo/medalImage \[goldSprite\]", s);
+            Assert.Matches(string.Format(Row, "Friend") + @"playerNameText ""Guest_5""", s);
+            Assert.Contains(@"RankLayer/rankText ""1""", s);
+
+            Assert.Equal(5, PlayerPrefs.GetInt("bestWorldwideRank"));
+            Assert.Equal(3, PlayerPrefs.GetInt("bestCountryRank"));
+            g.Do("tap RankLayer OnBackBtnClick", "wait 1", "tap HomeLayer OnPlayerIconClickListener");
+            s = g.Screen();
+            Assert.Contains(@"ProfileLayer/bestWorldwideRankText ""5""", s);
+            Assert.Contains(@"ProfileLayer/bestCountryRankText ""3""", s);
+        }
+    }
+}
