@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -5,8 +6,42 @@ using Xunit;
 
 namespace Tests
 {
-    public class RankTests
+    /// <summary>
+    /// 25 guests with the same score on one server: it ranks them by id, so Guest_5 is 5th.
+    /// </summary>
+    public sealed class TwentyFiveGuests : IDisposable
     {
+        public readonly TestServer Server = new TestServer();
+        public readonly Game Fifth, TwentyThird;
+
+        public TwentyFiveGuests()
+        {
+            for (int id = 1; id <= 25; id++)
+            {
+                var g = new Game(server: Server);
+                if (id == 5) Fifth = g;
+                else if (id == 23) TwentyThird = g;
+                else g.Dispose();
+            }
+        }
+
+        public void Dispose()
+        {
+            Fifth.Dispose();
+            TwentyThird.Dispose();
+            Server.Dispose();
+        }
+    }
+
+    public class RankTests : IClassFixture<TwentyFiveGuests>
+    {
+        readonly TwentyFiveGuests guests;
+
+        public RankTests(TwentyFiveGuests guests)
+        {
+            this.guests = guests;
+        }
+
         const string Row = @"ScrollView/{0}ScrollView\(Clone\)/Viewport/Content/RankItem\(Clone\)/";
 
         /// <summary>
@@ -30,11 +65,7 @@ namespace Tests
         [Fact]
         public void RankListsComeFromTheServerPageByPageAndKeepTheBestRanks()
         {
-            // 25 guests with the same score: the server ranks them by id, so Guest_5 is 5th.
-            using var server = new TestServer();
-            for (int i = 0; i < 4; i++) using (new Game(server: server)) { }
-            using var g = new Game(server: server);
-            for (int i = 0; i < 20; i++) using (new Game(server: server)) { }
+            Game g = guests.Fifth;
             g.Restart();
             // A better country rank seen before is kept; no world rank yet.
             PlayerPrefs.SetInt("bestCountryRank", 3);
@@ -88,6 +119,21 @@ namespace Tests
             s = g.Screen();
             Assert.Contains(@"ProfileLayer/bestWorldwideRankText ""5""", s);
             Assert.Contains(@"ProfileLayer/bestCountryRankText ""3""", s);
+        }
+
+        [Fact(Skip = "the own row is dropped from later pages; see /work/coord/requests-tests.md (tb)")]
+        public void OwnRowOnALaterPageIsListedInItsPlace()
+        {
+            Game g = guests.TwentyThird;
+            g.Restart();
+            g.Do("tap HomeLayer OnRankBtnClickListener");
+            g.Until(() => Ranks(g.Screen(), "World").Length > 0);
+            g.Do("scroll WorldScrollView(Clone) 0");
+            g.Until(() => Ranks(g.Screen(), "World").Contains(25));
+            string s = g.Screen();
+            Assert.Contains(@"RankLayer/rankText ""23""", s);
+            Assert.Equal(Enumerable.Range(Ranks(s, "World")[0], 26 - Ranks(s, "World")[0]), Ranks(s, "World"));
+            Assert.Matches(string.Format(Row, "World") + @"playerNameText ""Guest_23""", s);
         }
     }
 }
