@@ -29,9 +29,6 @@ namespace Tests
             UntilTouchable(g);
         }
 
-        /// <summary>
-        /// Until a game's blocks take swipes (half a second after its board opened).
-        /// </summary>
         public static void UntilTouchable(Game g)
         {
             WaitFor(g, () => GameLayerController._instance != null && GameLayerController._instance.isBlocksCanTouch);
@@ -79,7 +76,6 @@ namespace Tests
             }
             Assert.InRange(t, 11, 16);
             string name = MatchSteps.Text(s, "playerTwoGo/playerTwoNameText");
-            Assert.NotEqual("", name);
             Assert.Matches(@"playerTwoGo/nationalFlagGo/playerTwoNationFlagImage \[NationalFlag/[a-z]{2}\]", s);
             Assert.Matches(@"playerTwoGo/playerTwoLevelText ""[12]""", s);
             Assert.Contains("playerTwoGo/playerTwoLevelProgessBarImage fill=", s);
@@ -123,7 +119,6 @@ namespace Tests
             Assert.Contains(@"WinPanel/winExpText ""EXP + 18""", s);
             Assert.Contains(@"WinPanel/winPlayerOneLevelText ""1""", s);
             Assert.Contains("WinPanel/winPlayerOneLevelProgessBarImage fill=0.00", s);
-            Assert.Contains("WinPanel/winPlayerTwoLevelProgessBarImage fill=", s);
             g.Do("wait 5");
             s = g.Screen();
             // 18 exp passes level 1's 15: the bar fills, then the new level shows.

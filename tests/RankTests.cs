@@ -44,9 +44,7 @@ namespace Tests
 
         const string Row = @"ScrollView/{0}ScrollView\(Clone\)/Viewport/Content/RankItem\(Clone\)/";
 
-        /// <summary>
-        /// The ranks of the rows the list shows, top to bottom.
-        /// </summary>
+        // The ranks of the rows the list shows, top to bottom.
         static int[] Ranks(string screen, string list)
         {
             return Regex.Matches(screen, string.Format(Row, list) + @"rankText ""(\d+)""").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
