@@ -784,6 +784,8 @@ public class GameController : MonoBehaviour
             PVPManager._instance.InitBattleGameLayer(battleLevelDataStr);
 
             //auto Determine word by AI
+            // The last game's chain may still be waiting to take a word; one AI plays a game.
+            StopCoroutine("AutoDetermineWordByAI");
             isAutoDetermineWordByAI = true;
             StartCoroutine("AutoDetermineWordByAI");
 
@@ -857,9 +859,9 @@ public class GameController : MonoBehaviour
                 if (lbInfos.list[i].playerId == GameInfo._instance.gamePlayer.id)
                 {
                     RankLayerController._instance.SetOwnItemUi(lbInfos.list[i]);
-                    // The player's own row is listed only when its order equals its place on this
-                    // page (i + 1); otherwise only the own-item UI shows it.
-                    if ((long)lbInfos.list[i].order == i + 1)
+                    // The player's own row is listed only when its order equals its place in the
+                    // list (x + i + 1); otherwise only the own-item UI shows it.
+                    if ((long)lbInfos.list[i].order == x + i + 1)
                     {
                         worldInfoList.Add(lbInfos.list[i]);
                     }
@@ -931,7 +933,7 @@ public class GameController : MonoBehaviour
                 if (lbInfos.list[i].playerId == GameInfo._instance.gamePlayer.id)
                 {
                     RankLayerController._instance.SetOwnItemUi(lbInfos.list[i]);
-                    if ((long)lbInfos.list[i].order == i + 1)
+                    if ((long)lbInfos.list[i].order == x + i + 1)
                     {
                         countryInfoList.Add(lbInfos.list[i]);
                     }

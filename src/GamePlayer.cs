@@ -40,8 +40,8 @@ public class GamePlayer
     {
         int level = 0;
         // 24810 is the cumulative exp through level 95 (225 for levels 1-5, 2550 through 20, 24450
-        // through 94). Below it, the first level whose total exceeds exp wins; from 95 on, every
-        // 360 exp adds one level, so 25170 gives 96.
+        // through 94). Below it, the first level whose total exceeds exp wins; from there on, every
+        // 360 exp adds one level, so 24810 gives 96 and 25170 gives 97.
         if (this.exp < 24810)
         {
             for (int i = 1; i <= 95; i++)
@@ -55,7 +55,7 @@ public class GamePlayer
         else
         {
             int surExp = ((int)exp - 24810);
-            level = (95 + surExp / 360);
+            level = (96 + surExp / 360);
         }
         return level;
     }

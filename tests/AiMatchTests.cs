@@ -152,7 +152,7 @@ namespace Tests
             Assert.Matches(@"""exp"":30,.*""winCount"":1,""totalNumber"":2", PlayerPrefs.GetString("infos"));
         }
 
-        [Fact(Skip = "the last game's AI goes on in the next one; see /work/coord/requests-tests.md (tb)")]
+        [Fact]
         public void TheNextGameAgainstTheAiHasOneAiTakingWordsAtItsPace()
         {
             using var g = new Game();
@@ -176,7 +176,6 @@ namespace Tests
             }
         }
 
-        const string LevelFault = "GamePlayer.getLevel gives 95 from 24810 to 25169 exp; see /work/coord/requests-tests.md (tb)";
 
         /// <summary>
         /// The settlement's bars are the exp into the level over the level's tier, so at every exp
@@ -205,7 +204,7 @@ namespace Tests
             AssertLevels(0, 24810, (0, 1), (14, 1), (15, 2), (44, 2), (45, 3), (224, 5), (225, 6), (2549, 20), (2550, 21), (24809, 95));
         }
 
-        [Fact(Skip = LevelFault)]
+        [Fact]
         public void LevelsPastNinetyFiveFollowTheirTiersToo()
         {
             AssertLevels(24810, 27000, (24810, 96), (25169, 96), (25170, 97));

@@ -119,7 +119,7 @@ namespace Tests
             Assert.Contains(@"ProfileLayer/bestCountryRankText ""3""", s);
         }
 
-        [Fact(Skip = "the own row is dropped from later pages; see /work/coord/requests-tests.md (tb)")]
+        [Fact]
         public void OwnRowOnALaterPageIsListedInItsPlace()
         {
             Game g = guests.TwentyThird;
