@@ -599,6 +599,8 @@ public class GameLayerController : MonoBehaviour
         isMoveHand = false;
 
         StopCoroutine("NoviceGuidanceCoroutine");
+        // A word swiped before the second hint shows ends the guide; the hint must not follow.
+        CancelInvoke("NoviceGuidance2");
         handImageGo.SetActive(false);
 
         if(moveHandNum == 0)

@@ -61,5 +61,17 @@ namespace Tests
             Assert.NotEqual("MEPT", GameInfo._instance.letterStr);
             Assert.DoesNotContain("handImageGo", s);
         }
+
+        [Fact]
+        public void PetSwipedBeforeItsHintShowsEndsTheGuideWithoutTheHint()
+        {
+            using var g = new Game();
+            g.Do("tap HomeLayer OnQuickMatchClickListener");
+            g.UntilShown("ControlContainer/handImageGo");
+            g.Do("swipe ME", "wait 3.2", "tap GameLayer OnNoviceGuidancePopUp2OKBtnClick", "swipe PET", "wait 3");
+            string s = g.Screen();
+            Assert.Contains("SettlemenPanel/WinPanel", s);
+            Assert.DoesNotContain("noviceGuidance", s);
+        }
     }
 }
