@@ -187,6 +187,14 @@ namespace Tests
             return screen;
         }
 
+        /// <summary>
+        /// The player's app dies: its connection drops without a leave.
+        /// </summary>
+        public void Kill()
+        {
+            process.Kill();
+        }
+
         public void Dispose()
         {
             try

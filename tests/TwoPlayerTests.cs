@@ -193,7 +193,7 @@ namespace Tests
             string[] words = GameInfo._instance.answerShowStrArr;
             b.Do(words.Take(words.Length / 2 + 1).Select(w => "swipe " + w).ToArray());
             a.Until(() => a.Screen().Contains("scoreText \"0 : " + (words.Length / 2 + 1) + "\""));
-            ((Process)typeof(OtherPlayer).GetField("process", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(b)).Kill();
+            b.Kill();
             a.Until(() => a.Screen().Contains("Your opponent has lost connection. You already won this game."));
             a.Do("tap PopUpPanel OnAgreeButtonClickListener", "wait 1");
             Assert.DoesNotContain("TwoButtonPanel", a.Screen());
