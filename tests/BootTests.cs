@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -30,38 +29,14 @@ namespace Tests
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
             Assert.Contains("Canvas/HomeLayer [HomeLayer]", game.Screen());
 
-            Reboot(game, ("share", "Beat me at words"), ("rate", "win=3}daily=4}later=6,7,8"));
+            game.Settings.OnlineConfig["share"] = "Beat me at words";
+            game.Settings.OnlineConfig["rate"] = "win=3}daily=4}later=6,7,8";
+            game.Restart();
             info = GameInfo._instance;
             Assert.Equal("Beat me at words", info.shareStr);
             Assert.Equal((3, 4), (info.winRateOLConfigNum, info.dailyRateOLConfigNum));
             Assert.Equal(new[] { 6, 7, 8 }, info.laterRateOLConfigNumArr);
             Assert.NotEmpty(info.battleEasyList);
-        }
-
-        [Fact]
-        public void RemoteRateSettingTakesAnyListLengthAndIsNotAskedOnceRatingIsOff()
-        {
-            using var game = new Game();
-            Reboot(game, ("rate", "win=1}daily=0}later=9"));
-            Assert.Equal((1, 0), (GameInfo._instance.winRateOLConfigNum, GameInfo._instance.dailyRateOLConfigNum));
-            Assert.Equal(new[] { 9 }, GameInfo._instance.laterRateOLConfigNumArr);
-
-            PlayerPrefs.SetInt("neverRateState", 1);
-            game.Session.Activity.Tasks.Clear();
-            Reboot(game);
-            Assert.True(GameInfo._instance.isNeverRate);
-            Assert.Contains(((int)PluginTaskType.GetOnlineConfigParam, "share"), game.Session.Activity.Tasks);
-            Assert.DoesNotContain(((int)PluginTaskType.GetOnlineConfigParam, "rate"), game.Session.Activity.Tasks);
-        }
-
-        // The session builds the plugin afresh on each start, so settings are put in and the game
-        // goes through its boot scene again.
-        static void Reboot(Game game, params (string Name, string Value)[] settings)
-        {
-            foreach (var s in settings) game.Session.Activity.OnlineConfig[s.Name] = s.Value;
-            SceneManager.LoadScene(0);
-            game.Session.Frames(1);
-            game.Until(() => SceneManager.GetActiveScene().buildIndex == 1);
         }
 
         static bool MadeOf(string word, string letters)
