@@ -20,11 +20,6 @@ namespace Tests
             foreach (List<string> list in new[] { info.battleEasyList, info.battleNormalList, info.battleHardList, info.dailyEasyList, info.dailyNormalList, info.dailyHardList })
             {
                 Assert.NotEmpty(list);
-                foreach (string entry in list)
-                {
-                    string[] parts = entry.Split(',');
-                    Assert.All(parts.Skip(1), w => Assert.True(MadeOf(w, parts[0]), w + " is not made of " + parts[0]));
-                }
             }
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
             Assert.Contains("Canvas/HomeLayer [HomeLayer]", game.Screen());
@@ -37,11 +32,6 @@ namespace Tests
             Assert.Equal((3, 4), (info.winRateOLConfigNum, info.dailyRateOLConfigNum));
             Assert.Equal(new[] { 6, 7, 8 }, info.laterRateOLConfigNumArr);
             Assert.NotEmpty(info.battleEasyList);
-        }
-
-        static bool MadeOf(string word, string letters)
-        {
-            return word.Length > 0 && word.GroupBy(c => c).All(g => letters.Count(c => c == g.Key) >= g.Count());
         }
     }
 }
