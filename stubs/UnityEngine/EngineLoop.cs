@@ -26,20 +26,18 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeCall> s_Invokes = new List<InvokeCall>();
-        static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> s_Destroys = new List<Object>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static readonly ConcurrentQueue<Action> s_MainThreadLogs = new ConcurrentQueue<Action>();
         internal static int s_MainThread = Thread.CurrentThread.ManagedThreadId;
         static int s_PendingScene = -1;
         internal static int s_ActiveScene;
-        static bool s_InFrame, s_PastEndOfFrame;
 
         sealed class InvokeCall
         {
             public MonoBehaviour owner;
             public MethodInfo method;
             public double time;
-            public float repeat;
             public int frame;
             public bool cancelled;
         }
@@ -67,8 +65,6 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime)
         {
             s_MainThread = Thread.CurrentThread.ManagedThreadId;
-            s_InFrame = true;
-            s_PastEndOfFrame = false;
             Time.s_FrameCount++;
             Time.s_Time += deltaTime;
             Time.s_DeltaTime = deltaTime;
@@ -79,12 +75,10 @@ namespace UnityEngine
             RunEach("FixedUpdate");
             RunEach("Update");
             RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             RunEach("LateUpdate");
             GuiLabels.Clear();
             RunEach("OnGUI");
-            s_PastEndOfFrame = true;
-            RunCoroutines(true);
             RunDestroys();
             if (s_PendingScene >= 0)
             {
@@ -94,10 +88,9 @@ namespace UnityEngine
             }
             s_GameObjects.RemoveAll(go => go.m_Destroyed);
             s_Behaviours.RemoveAll(mb => mb.m_Destroyed);
-            s_InFrame = false;
         }
 
-        // Destroys every object (their OnDisable/OnDestroy run) and clears the engine's state;
+        // Destroys every object (their OnDestroy runs) and clears the engine's state;
         // SceneBuilder, ResourcesPath and PlayerPrefs.FilePath are settings and stay.
         public static void Reset()
         {
@@ -110,7 +103,6 @@ namespace UnityEngine
             while (s_MainThreadLogs.TryDequeue(out _)) { }
             s_PendingScene = -1;
             s_ActiveScene = 0;
-            s_InFrame = s_PastEndOfFrame = false;
             PlayedSounds.Clear();
             GuiLabels.Clear();
             CurrentActivity = null;
@@ -176,9 +168,7 @@ namespace UnityEngine
         static void Message(MonoBehaviour mb, string name)
         {
             MethodInfo m = FindMethod(mb.GetType(), name, 0);
-            if (m == null) return;
-            object result = Call(mb, m, null);
-            if (result is IEnumerator routine && name == "Start") StartCoroutine(mb, routine, null);
+            if (m != null) Call(mb, m, null);
         }
 
         // Awake, then OnEnable when enabled, for one behaviour whose object is active.
@@ -211,18 +201,13 @@ namespace UnityEngine
             }
         }
 
-        // The object just stopped being active in the hierarchy: OnDisable, and its behaviours'
-        // coroutines stop.
+        // The object just stopped being active in the hierarchy: its behaviours' coroutines stop.
         internal static void Deactivate(GameObject go)
         {
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (!(c is MonoBehaviour mb)) continue;
-                if (mb.m_EnableNotified)
-                {
-                    mb.m_EnableNotified = false;
-                    Message(mb, "OnDisable");
-                }
+                mb.m_EnableNotified = false;
                 mb.StopAllCoroutines();
             }
             foreach (Transform child in go.transform.m_Children.ToArray())
@@ -234,11 +219,7 @@ namespace UnityEngine
         internal static void EnabledChanged(MonoBehaviour mb)
         {
             if (mb.enabled) Wake(mb);
-            else if (mb.m_EnableNotified)
-            {
-                mb.m_EnableNotified = false;
-                Message(mb, "OnDisable");
-            }
+            else mb.m_EnableNotified = false;
         }
 
         // Start runs for every behaviour that is awake, enabled and active and has not started,
@@ -269,18 +250,15 @@ namespace UnityEngine
 
         // Destroying -------------------------------------------------------------------------
 
-        internal static void ScheduleDestroy(Object obj, float delay)
-        {
-            s_Destroys.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + delay));
-        }
+        internal static void ScheduleDestroy(Object obj) { s_Destroys.Add(obj); }
 
         static void RunDestroys()
         {
-            foreach (KeyValuePair<Object, double> pair in s_Destroys.ToArray())
+            Object[] due = s_Destroys.ToArray();
+            s_Destroys.Clear();
+            foreach (Object obj in due)
             {
-                if (pair.Value > Time.s_Time) continue;
-                s_Destroys.Remove(pair);
-                if (!pair.Key.m_Destroyed) DestroyNow(pair.Key);
+                if (!obj.m_Destroyed) DestroyNow(obj);
             }
         }
 
@@ -298,11 +276,6 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour mb && mb.m_EnableNotified)
-                {
-                    mb.m_EnableNotified = false;
-                    Message(mb, "OnDisable");
-                }
                 DestroyComponent(c);
                 c.m_GameObject.m_Components.Remove(c);
             }
@@ -393,18 +366,18 @@ namespace UnityEngine
                 }
                 if (y is Coroutine other && other.m_Finished) continue;
                 co.m_Wait = y;
-                co.m_ResumeFrame = y is WaitForEndOfFrame && s_InFrame && !s_PastEndOfFrame ? Time.s_FrameCount : Time.s_FrameCount + 1;
+                co.m_ResumeFrame = Time.s_FrameCount + 1;
                 if (y is WaitForSeconds wait) co.m_ResumeTime = Time.s_Time + wait.m_Seconds;
                 if (y is Coroutine || y is AsyncOperation) co.m_ResumeFrame = Time.s_FrameCount;
                 return;
             }
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in s_Coroutines.ToArray())
             {
-                if (co.m_Finished || (co.m_Wait is WaitForEndOfFrame) != endOfFrame) continue;
+                if (co.m_Finished) continue;
                 if (Time.s_FrameCount < co.m_ResumeFrame) continue;
                 if (co.m_Wait is WaitForSeconds && Time.s_Time < co.m_ResumeTime) continue;
                 if (co.m_Wait is Coroutine other && !other.m_Finished) continue;
@@ -415,7 +388,7 @@ namespace UnityEngine
 
         // Invoke -----------------------------------------------------------------------------
 
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
         {
             MethodInfo m = FindMethod(owner.GetType(), methodName, 0);
             if (m == null)
@@ -423,7 +396,7 @@ namespace UnityEngine
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + methodName + " couldn't be called.");
                 return;
             }
-            s_Invokes.Add(new InvokeCall { owner = owner, method = m, time = Time.s_Time + time, repeat = repeatRate, frame = Time.s_FrameCount });
+            s_Invokes.Add(new InvokeCall { owner = owner, method = m, time = Time.s_Time + time, frame = Time.s_FrameCount });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string methodName)
@@ -435,33 +408,21 @@ namespace UnityEngine
             s_Invokes.RemoveAll(call => call.cancelled);
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return s_Invokes.Exists(call => !call.cancelled && call.owner == owner && (methodName == null || call.method.Name == methodName));
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeCall call in s_Invokes.ToArray())
             {
                 if (call.cancelled || call.owner.m_Destroyed || call.frame >= Time.s_FrameCount || call.time > Time.s_Time) continue;
-                if (call.repeat > 0f) call.time += call.repeat;
-                else
-                {
-                    call.cancelled = true;
-                    s_Invokes.Remove(call);
-                }
+                call.cancelled = true;
+                s_Invokes.Remove(call);
                 Call(call.owner, call.method, null);
             }
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
         internal readonly string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
@@ -472,56 +433,22 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_MethodName = methodName;
             m_Stack.Push(routine);
         }
     }
 
-    // Game time: Time.time at the yield plus the seconds.
-    public sealed class WaitForSeconds : YieldInstruction
+    // Game time: the time at the yield plus the seconds.
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current { get { return null; } }
-
-        public bool MoveNext() { return keepWaiting; }
-
-        public virtual void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public virtual bool isDone { get { return true; } }
-
-        public virtual float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public static class Time
@@ -529,20 +456,14 @@ namespace UnityEngine
         internal static double s_Time;
         internal static float s_DeltaTime;
         internal static int s_FrameCount;
-        static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
 
-        public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get { return s_DeltaTime; } }
-        public static float unscaledDeltaTime { get { return s_DeltaTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-        public static int frameCount { get { return s_FrameCount; } }
 
         internal static void Reset()
         {
             s_Time = 0;
             s_DeltaTime = 0;
             s_FrameCount = 0;
-            s_Clock.Restart();
         }
     }
 }

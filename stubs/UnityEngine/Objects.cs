@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-        public int GetInstanceID() { return m_InstanceID; }
-
         // Unity's objects compare equal to null once destroyed, and test false as a bool.
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
@@ -42,17 +40,10 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        // The object goes at the end of the frame in which the delay has passed.
-        public static void Destroy(Object obj, float t)
+        // The object goes at the end of the frame.
+        public static void Destroy(Object obj)
         {
-            if (!IsNull(obj)) EngineLoop.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj)) EngineLoop.DestroyNow(obj);
+            if (!IsNull(obj)) EngineLoop.ScheduleDestroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -67,45 +58,25 @@ namespace UnityEngine
             go.m_DontDestroyOnLoad = true;
         }
 
-        public static Object Instantiate(Object original) { return Clone(original, null, false); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false); }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Clone(original, parent, instantiateInWorldSpace);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Clone(original, parent, worldPositionStays);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
 
         // Only components on objects active in the hierarchy are found, as in Unity.
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in EngineLoop.s_GameObjects)
             {
                 if (go.m_Destroyed || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) return go;
+                if (go is T found) return found;
                 foreach (Component c in go.m_Components)
                 {
-                    if (type.IsInstanceOfType(c)) return c;
+                    if (c is T t) return t;
                 }
             }
             return null;
         }
 
-        static Object Clone(Object original, Transform parent, bool worldSpace)
+        // The clone keeps its local position and scale under the parent.
+        static Object Clone(Object original, Transform parent)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -123,14 +94,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, typeof(Object), map);
             }
-            Vector3 worldPosition = source.transform.position;
-            Vector3 worldScale = source.transform.lossyScale;
             if (parent != null) root.transform.Attach(parent);
-            if (worldSpace)
-            {
-                root.transform.position = worldPosition;
-                root.transform.localScale = Transform.Divide(worldScale, parent != null ? parent.lossyScale : Vector3.one);
-            }
             if (root.activeInHierarchy) EngineLoop.Activate(root);
             return (Object)map[original];
         }
@@ -243,8 +207,6 @@ namespace UnityEngine
         internal bool m_Active = true;
         internal bool m_DontDestroyOnLoad;
 
-        public GameObject() : this("New Game Object") { }
-
         // Every object's transform is a RectTransform, so GetComponent<RectTransform>() always works.
         public GameObject(string name)
         {
@@ -253,18 +215,9 @@ namespace UnityEngine
             EngineLoop.s_GameObjects.Add(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         public Transform transform { get { return (Transform)m_Components[0]; } }
 
-        public GameObject gameObject { get { return this; } }
-
         public string tag { get; set; } = "Untagged";
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public bool activeSelf { get { return m_Active; } }
 
@@ -303,13 +256,6 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             if (typeof(Transform).IsAssignableFrom(componentType)) return transform;
-            foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type needed in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                {
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-                }
-            }
             var c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             if (c is MonoBehaviour mb && activeInHierarchy) EngineLoop.Wake(mb);
@@ -323,15 +269,6 @@ namespace UnityEngine
                 if (c is T t) return t;
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (type.IsInstanceOfType(c)) return c;
-            }
-            return null;
         }
 
         public T[] GetComponents<T>()
@@ -352,8 +289,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
@@ -370,39 +305,6 @@ namespace UnityEngine
             }
             foreach (Transform child in go.transform.m_Children) Collect(child.gameObject, includeInactive, list);
         }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.m_Parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
-
-        // Finds an active object by name, or by a path of names from a root ("a/b").
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineLoop.s_GameObjects)
-            {
-                if (go.m_Destroyed || !go.activeInHierarchy) continue;
-                if (name.Contains("/"))
-                {
-                    if (go.transform.m_Parent != null) continue;
-                    string[] parts = name.Split(new[] { '/' }, 2);
-                    if (go.name != parts[0]) continue;
-                    Transform t = go.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                else if (go.name == name)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -415,25 +317,9 @@ namespace UnityEngine
 
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
-
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-
-        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -456,7 +342,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        // Life-cycle state: Awake called, OnEnable called without a later OnDisable, Start called.
+        // Life-cycle state: Awake called, OnEnable called since the last disabling, Start called.
         internal bool m_Awoken, m_EnableNotified, m_Started;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
@@ -492,37 +378,13 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (c.m_Routine == routine) EngineLoop.StopCoroutine(c);
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this) EngineLoop.StopCoroutine(routine);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_Coroutines.ToArray()) EngineLoop.StopCoroutine(c);
         }
 
-        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, 0f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineLoop.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
+        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
 
         public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
-
-        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
     }
 }
