@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine: Transform and RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     // Rotation is kept but does not move children: the world position is the parent's position
     // plus the parent's scale times the local one.
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [SerializeField] internal Vector3 m_LocalPosition;
         [SerializeField] internal Vector3 m_LocalEulerAngles;
@@ -16,23 +15,7 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Transform parent
-        {
-            get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null) t = t.m_Parent;
-                return t;
-            }
-        }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
+        public Transform parent { get { return m_Parent; } }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -83,18 +66,6 @@ namespace UnityEngine
 
         List<Transform> Siblings { get { return m_Parent != null ? m_Parent.m_Children : null; } }
 
-        public int GetSiblingIndex()
-        {
-            if (m_Parent != null) return m_Parent.m_Children.IndexOf(this);
-            int i = 0;
-            foreach (GameObject go in EngineLoop.Roots())
-            {
-                if (go.transform == this) return i;
-                i++;
-            }
-            return 0;
-        }
-
         public void SetSiblingIndex(int index)
         {
             List<Transform> s = Siblings;
@@ -102,10 +73,6 @@ namespace UnityEngine
             s.Remove(this);
             s.Insert(Mathf.Clamp(index, 0, s.Count), this);
         }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public bool IsChildOf(Transform p)
         {
@@ -115,8 +82,6 @@ namespace UnityEngine
             }
             return false;
         }
-
-        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 
@@ -145,18 +110,6 @@ namespace UnityEngine
             set { m_LocalEulerAngles = Wrap(m_Parent == null ? value : value - m_Parent.eulerAngles); }
         }
 
-        public Quaternion localRotation
-        {
-            get { return Quaternion.Euler(m_LocalEulerAngles); }
-            set { localEulerAngles = value.eulerAngles; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return Quaternion.Euler(eulerAngles); }
-            set { eulerAngles = value.eulerAngles; }
-        }
-
         public void Rotate(Vector3 eulers) { localEulerAngles = m_LocalEulerAngles + eulers; }
 
         public void Translate(Vector3 translation) { m_LocalPosition += translation; }
@@ -172,27 +125,15 @@ namespace UnityEngine
         }
     }
 
-    // The rect is sizeDelta wide and high around the pivot; anchors are kept but not applied.
+    // The rect is sizeDelta wide and high around the pivot.
     public sealed class RectTransform : Transform
     {
         [SerializeField] Vector2 m_SizeDelta = new Vector2(100f, 100f);
         [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        [SerializeField] Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
-            set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
-        }
 
         public Rect rect
         {
