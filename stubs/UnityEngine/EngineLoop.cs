@@ -113,7 +113,6 @@ namespace UnityEngine
             PlayerPrefs.DropCache();
             Resources.s_Cache.Clear();
             Random.Reset();
-            EventSystems.EventSystem.current = null;
         }
 
         internal static void LoadScene(int sceneBuildIndex) { s_PendingScene = sceneBuildIndex; }

@@ -5,34 +5,15 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     public delegate void UnityAction<T0>(T0 arg0);
 
     // Listeners added from code are not stored, so a copied object starts with none.
-    [Serializable]
-    public class UnityEvent
-    {
-        readonly List<UnityAction> m_Calls = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-
-        public void Invoke()
-        {
-            foreach (UnityAction call in m_Calls.ToArray()) call();
-        }
-    }
-
     [Serializable]
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -45,21 +26,9 @@ namespace UnityEngine.UI
 {
     using UnityEngine.Events;
 
-    public abstract class Graphic : UIBehaviour
+    public class Image : MonoBehaviour
     {
-        [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_RaycastTarget = true;
-
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
-    }
-
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
-    {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Filled = 3 }
 
         [SerializeField] Sprite m_Sprite;
         [SerializeField] Sprite m_OverrideSprite;
@@ -79,40 +48,14 @@ namespace UnityEngine.UI
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : MonoBehaviour
     {
         [SerializeField] string m_Text = string.Empty;
-        [SerializeField] int m_FontSize = 14;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
     }
 
-    public class Selectable : UIBehaviour
-    {
-        [SerializeField] bool m_Interactable = true;
-
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-
-        public virtual bool IsInteractable() { return m_Interactable; }
-    }
-
-    public class Button : Selectable, IPointerClickHandler
-    {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent { }
-
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
-        }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : MonoBehaviour
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
@@ -133,35 +76,29 @@ namespace UnityEngine.UI
             }
         }
 
+        // A click (the host's tap) flips the toggle.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable()) isOn = !isOn;
+            if (isActiveAndEnabled) isOn = !isOn;
         }
     }
 
     // Normalized positions are kept between 0 and 1 and place the content: vertically
     // y = (1 - v) * (content height - viewport height), horizontally x = -h * (content width -
     // viewport width), each at least 0. A drag moves the content by the event's delta.
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class ScrollRect : MonoBehaviour, IDragHandler
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-
         [SerializeField] RectTransform m_Content;
         [SerializeField] RectTransform m_Viewport;
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
-        [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         [SerializeField] float m_HorizontalPosition;
         [SerializeField] float m_VerticalPosition = 1f;
-        Vector2 m_Velocity;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
         public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
         public float horizontalNormalizedPosition
         {
@@ -173,12 +110,6 @@ namespace UnityEngine.UI
         {
             get { return m_VerticalPosition; }
             set { SetNormalizedPosition(m_HorizontalPosition, value); }
-        }
-
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(m_HorizontalPosition, m_VerticalPosition); }
-            set { SetNormalizedPosition(value.x, value.y); }
         }
 
         RectTransform ViewRect { get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; } }
@@ -202,14 +133,7 @@ namespace UnityEngine.UI
                 Vector3 p = m_Content.localPosition;
                 m_Content.localPosition = new Vector3(-m_HorizontalPosition * range.x, (1f - m_VerticalPosition) * range.y, p.z);
             }
-            m_OnValueChanged.Invoke(normalizedPosition);
         }
-
-        public void StopMovement() { m_Velocity = Vector2.zero; }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { m_Velocity = Vector2.zero; }
-
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
@@ -220,12 +144,6 @@ namespace UnityEngine.UI
             float v = m_Vertical && range.y > 0f ? 1f - (p.y + eventData.delta.y) / range.y : m_VerticalPosition;
             SetNormalizedPosition(h, v);
         }
-
-        public virtual void OnEndDrag(PointerEventData eventData) { }
-
-        protected override void OnEnable() { }
-
-        protected override void OnDisable() { }
 
         protected virtual void LateUpdate() { }
     }
