@@ -4,19 +4,13 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal object m_Object;
 
         internal AndroidJavaObject(object wrapped) { m_Object = wrapped; }
 
-        public T Call<T>(string methodName, params object[] args) { return Convert<T>(Invoke(m_Object.GetType(), m_Object, methodName, args)); }
-
-        public void Call(string methodName, params object[] args) { Invoke(m_Object.GetType(), m_Object, methodName, args); }
-
-        public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Invoke(StaticType, null, methodName, args)); }
-
-        public void CallStatic(string methodName, params object[] args) { Invoke(StaticType, null, methodName, args); }
+        public T Call<T>(string methodName, params object[] args) { return Convert<T>(Invoke(m_Object, methodName, args)); }
 
         protected virtual Type StaticType { get { return m_Object.GetType(); } }
 
@@ -26,8 +20,6 @@ namespace UnityEngine
             if (f == null) throw new InvalidOperationException("No such field: " + fieldName);
             return Convert<T>(f.GetValue(null));
         }
-
-        public void Dispose() { }
 
         static T Convert<T>(object result)
         {
@@ -47,15 +39,15 @@ namespace UnityEngine
             return true;
         }
 
-        static object Invoke(Type type, object target, string methodName, object[] args)
+        static object Invoke(object target, string methodName, object[] args)
         {
             args = args ?? new object[0];
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] is AndroidJavaObject o) args[i] = o.m_Object;
             }
-            BindingFlags flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
-            MethodInfo method = Array.Find(type.GetMethods(flags), m => m.Name == methodName && Accepts(m.GetParameters(), args));
+            Type type = target.GetType();
+            MethodInfo method = Array.Find(type.GetMethods(BindingFlags.Public | BindingFlags.Instance), m => m.Name == methodName && Accepts(m.GetParameters(), args));
             if (method == null) throw new InvalidOperationException("No such method: " + type.Name + "." + methodName);
             try
             {

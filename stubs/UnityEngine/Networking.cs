@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: UnityWebRequest doing real HTTP GETs on a background task.
 using System;
 using System.Net.Http;
-using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -12,8 +10,6 @@ namespace UnityEngine.Networking
         internal byte[] m_Data;
 
         public byte[] data { get { return m_Data; } }
-
-        public string text { get { return m_Data == null ? null : Encoding.UTF8.GetString(m_Data); } }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
@@ -27,16 +23,14 @@ namespace UnityEngine.Networking
         public override bool isDone { get { return webRequest.isDone; } }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
         static readonly HttpClient s_Client = new HttpClient();
-        readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
         volatile bool m_Done;
         Result m_Result;
         string m_Error;
-        long m_ResponseCode;
 
         public UnityWebRequest(string url, string method)
         {
@@ -55,9 +49,6 @@ namespace UnityEngine.Networking
         public bool isDone { get { return m_Done; } }
         public Result result { get { return m_Done ? m_Result : Result.InProgress; } }
         public string error { get { return m_Done ? m_Error : null; } }
-        public long responseCode { get { return m_Done ? m_ResponseCode : 0; } }
-        public bool isNetworkError { get { return result == Result.ConnectionError; } }
-        public bool isHttpError { get { return result == Result.ProtocolError; } }
 
         // The request runs on a background task; isDone turns true once every result is set.
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -66,9 +57,8 @@ namespace UnityEngine.Networking
             {
                 try
                 {
-                    using HttpResponseMessage response = await s_Client.SendAsync(new HttpRequestMessage(new HttpMethod(method), url), m_Cancel.Token);
+                    using HttpResponseMessage response = await s_Client.SendAsync(new HttpRequestMessage(new HttpMethod(method), url));
                     byte[] body = await response.Content.ReadAsByteArrayAsync();
-                    m_ResponseCode = (long)response.StatusCode;
                     if (downloadHandler != null) downloadHandler.m_Data = body;
                     if (response.IsSuccessStatusCode) m_Result = Result.Success;
                     else
@@ -77,16 +67,14 @@ namespace UnityEngine.Networking
                         m_Error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     m_Result = Result.ConnectionError;
-                    m_Error = e is OperationCanceledException ? "Request aborted" : "Cannot connect to destination host";
+                    m_Error = "Cannot connect to destination host";
                 }
                 m_Done = true;
             });
             return new UnityWebRequestAsyncOperation(this);
         }
-
-        public void Dispose() { m_Cancel.Cancel(); }
     }
 }
