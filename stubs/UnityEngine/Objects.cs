@@ -38,8 +38,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return m_InstanceID; }
 
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
         // The object goes at the end of the frame.
         public static void Destroy(Object obj)
         {
