@@ -412,7 +412,6 @@ namespace UnityEngine
             foreach (InvokeCall call in s_Invokes.ToArray())
             {
                 if (call.cancelled || call.owner.m_Destroyed || call.frame >= Time.s_FrameCount || call.time > Time.s_Time) continue;
-                call.cancelled = true;
                 s_Invokes.Remove(call);
                 Call(call.owner, call.method, null);
             }

@@ -73,7 +73,6 @@ namespace UnityEngine
             return null;
         }
 
-        // The clone keeps its local position and scale under the parent.
         static Object Clone(Object original, Transform parent)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
