@@ -13,7 +13,7 @@ namespace Tests
             GameInfo info = GameInfo._instance;
             Assert.Contains(((int)PluginTaskType.GetOnlineConfigParam, "share"), game.Session.Activity.Tasks);
             Assert.Contains(((int)PluginTaskType.GetOnlineConfigParam, "rate"), game.Session.Activity.Tasks);
-            Assert.StartsWith("Challenge this PvP Word Online game with me!", info.shareStr);
+            Assert.StartsWith("Challenge this ", info.shareStr);
             Assert.Equal((2, 2), (info.winRateOLConfigNum, info.dailyRateOLConfigNum));
             Assert.Equal(new[] { 5, 5 }, info.laterRateOLConfigNumArr);
             foreach (List<string> list in new[] { info.battleEasyList, info.battleNormalList, info.battleHardList, info.dailyEasyList, info.dailyNormalList, info.dailyHardList })

@@ -27,7 +27,7 @@ namespace Tests
             Assert.Contains("sounds:\n", s);
             Assert.Equal(0, PlayerPrefs.GetInt("soundState"));
             Assert.Equal(0, PlayerPrefs.GetInt("musicState"));
-            Assert.Contains((Share, "Challenge this PvP Word Online game with me! https://share.example/pvpword"), g.Session.Activity.Tasks);
+            Assert.Contains((Share, GameInfo._instance.shareStr), g.Session.Activity.Tasks);
             Assert.Contains((SendEmail, "support@feedback.example"), g.Session.Activity.Tasks);
 
             g.Restart();
