@@ -21,6 +21,8 @@ namespace Tests
             Assert.All(new[] { gc.homeFacebookBtnGo, gc.winFacebookBtnGo, gc.lostFacebookBtnGo, gc.profileFacebookBtnGo, gc.settingFacebookBtnGo }, b => Assert.False(b.activeSelf));
             Assert.Equal(PVPSdk.PVP.LoginType.Facebook, PVPGlobal.player.loginType);
             ulong id = PVPGlobal.player.playerId;
+            game.Do("tap HomeLayer OnRankBtnClickListener");
+            game.Until(() => game.Screen().Contains("RankItem(Clone)/playerIconImage [" + game.Server.Uri + "avatar/alice.png]"));
 
             game.Restart();
             Assert.Equal(id, PVPGlobal.player.playerId);

@@ -83,6 +83,7 @@ namespace Tests
             Assert.DoesNotContain("InviteFriendsLayer", a.Screen());
 
             string list = Friends(a, "bob");
+            a.Until(() => Row(a.Screen(), "bob").Contains("playerIconImage [" + s.Uri + "avatar/bob.png]"));
             Assert.Equal(2, Regex.Matches(list, "playerNameText").Count);
             string carol = Row(list, "carol"), bob = Row(list, "bob");
             Assert.Contains("lockPlayerBtnGo", carol);
