@@ -321,6 +321,8 @@ namespace Host
             ClipEvent clipEvent = go.AddComponent<ClipEvent>();
             clipEvent.method = "ProgressBarAdd";
             clipEvent.time = 0.5f;
+            // A panel shown again first ends the level-up effect of its last showing.
+            go.AddComponent<ClipEvent>().method = "CloseParticle";
             return go;
         }
 

@@ -14,8 +14,8 @@ namespace Host
 {
     /// <summary>
     /// The start's settings: the server's sign-in URI, the PlayerPrefs file, the Facebook user of
-    /// the sign-in stand-in (none: a Facebook login is cancelled), real milliseconds per frame and
-    /// the remote settings the plugin answers (none: the game's defaults).
+    /// the sign-in stand-in (none: a Facebook login is cancelled), real milliseconds per frame, the
+    /// remote settings the plugin answers (none: the game's defaults) and the on-screen log's level.
     /// </summary>
     public class Settings
     {
@@ -24,6 +24,7 @@ namespace Host
         public string FacebookUser;
         public int FrameMs = 33;
         public Dictionary<string, string> OnlineConfig = new Dictionary<string, string>();
+        public LogLevel LogLevel = LogLevel.None;
     }
 
     /// <summary>
@@ -60,7 +61,7 @@ namespace Host
             SceneManager.LoadScene(0);
             for (int i = 0; i < 600 && SceneManager.GetActiveScene().buildIndex != 1; i++) Frames(1);
             LogManager log = UnityEngine.Object.FindObjectOfType<LogManager>();
-            if (log != null) log.Level = LogLevel.None;
+            if (log != null) log.Level = settings.LogLevel;
             // Booting ends with the first sign-in answer (connected or failed), which takes real time.
             bool answered = false;
             Action<NetWorkManager.ResponseType, bool> onResponse = (type, ok) => answered |= type == NetWorkManager.ResponseType.LOGIN;

@@ -56,6 +56,7 @@ public class FriendBattleController : MonoBehaviour
 				if (GameInfo._instance.currentLayer == CurrentLayer.GameLayer ||
 					GameInfo._instance.currentLayer == CurrentLayer.MatchLayer) {
 					NetWorkManager.Instance.AnswerChallengeToFriend (false);
+					NetWorkManager.Instance.ResetChallenge ();
 					return;
 				}
 				PopUpPanelController._instance.PopUpPanelInit(PopUpPanelType.InviteFriendReceive);				
@@ -69,6 +70,9 @@ public class FriendBattleController : MonoBehaviour
 					PopUpPanelController._instance.PopUpPanelInit (PopUpPanelType.InviteFriendFeedBack);
 				}
 				Debug.LogError ("好友匹配失败");
+				// The challenge is over, declined or withdrawn: this side is free for the next one.
+				isInitiator = false;
+				NetWorkManager.Instance.ResetChallenge ();
 			} else {
 				Debug.LogError ("好友匹配成功");
 			}

@@ -175,6 +175,8 @@ public class GameController : MonoBehaviour
         if (GameInfo._instance.currentLayer==CurrentLayer.GameLayer)
         {
 			gameLayerGo.SetActive(false);
+			// Leaving a game ends its friend challenge; a rematch before this still reads it.
+			NetWorkManager.Instance.ResetChallenge();
 
 			if (GameInfo._instance.gameType == GameType.BattleType)
 			{

@@ -299,8 +299,13 @@ public class GameInfo : MonoBehaviour
     /// <param name="friendWin">好友赢为true</param>
     public void SaveFriendRecord(ulong friendID, bool friendWin)
     {
-        // Friends not already in friendDic are ignored; the score is neither created nor saved.
-        if (!friendDic.ContainsKey(friendID)) return;
+        // A friend not yet in friendDic gets its entry, with its stored record read first, as
+        // the friend list does.
+        if (!friendDic.ContainsKey(friendID))
+        {
+            friendDic[friendID] = new GameFriends(friendID, NetWorkManager.Instance.cacheChallenge.challengeName);
+            ReadFriendRecordFromNet();
+        }
         if (friendWin) { friendDic[friendID].friendScore++; }
         else { friendDic[friendID].myScore++; }
         // The score changes in memory even when offline; it is only uploaded while connected.

@@ -277,6 +277,7 @@ public class PopUpPanelController : PanelController
 					return;
 				}
 				NetWorkManager.Instance.AnswerChallengeToFriend(false);
+				NetWorkManager.Instance.ResetChallenge();
 				break;
 			case PopUpPanelType.GameLayerQuitPVP:
 				// Quitting counts as a played match with no win, so the loss is saved and pushed
@@ -340,6 +341,7 @@ public class PopUpPanelController : PanelController
 					return;
 				}
 				NetWorkManager.Instance.AnswerChallengeToFriend(false);
+				NetWorkManager.Instance.ResetChallenge();
 				break;
 			case PopUpPanelType.InviteFriendFeedBack:
 				break;

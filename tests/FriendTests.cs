@@ -115,19 +115,16 @@ namespace Tests
             LogIn(a, "alice");
             const string Asked = "twoButtonPanelText \"bob\\nrequests to challenge you\"";
 
-            Friends(a, "bob");
+            // alice never opens her friend list: each challenge comes to her on the home layer.
             b.Do(List);
             string challenge = Challenge(b.WaitFor("playerNameText \"alice\""), "alice");
             string sb = b.Do(challenge);
             Assert.Contains("waittingPanelText \"Waiting your friend to join\"", sb);
             a.Until(() => a.Screen().Contains(Asked));
-            a.Do("tap PopUpPanel OnRejectButtonClickListener");
+            a.Do("tap PopUpPanel OnRejectButtonClickListener", "wait 1");
             b.WaitFor("oneButtonPanelText \"Your friend has declined\"");
             b.Do("tap PopUpPanel OnOkButtonClickListener", "wait 1");
 
-            // A declined challenge stays cached for the session, so each case starts afresh.
-            a.Restart();
-            Friends(a, "bob");
             b.Do(challenge, "tap PopUpPanel OnCancelButtonClickListener", "wait 1");
             a.Until(() => a.Screen().Contains(Asked));
             a.Do("tap PopUpPanel OnAgreeButtonClickListener");
@@ -135,8 +132,7 @@ namespace Tests
             Assert.DoesNotContain("PopUpPanel", sb);
             Assert.DoesNotContain("Canvas/GameLayer", sb);
 
-            a.Restart();
-            Friends(a, "bob");
+            a.Do("tap PopUpPanel OnOkButtonClickListener", "wait 1");
             b.Do(challenge);
             a.Until(() => a.Screen().Contains(Asked));
             a.Do("tap PopUpPanel OnAgreeButtonClickListener");
@@ -195,6 +191,40 @@ namespace Tests
             {
                 PVPSdk.PVPGlobal.handlerRegister.socialReceivedChallengeBroadcastHandler -= count;
             }
+        }
+
+        [Fact]
+        public void AChallengeThatEndedLeavesBothSidesFreeForTheNext()
+        {
+            using var s = new TestServer();
+            using var b = Other(s, "bob", true);
+            using var a = new Game("alice", s);
+            a.Do(TwoPlayerTests.Tutorial);
+            LogIn(a, "alice");
+            const string Asked = "twoButtonPanelText \"bob\\nrequests to challenge you\"";
+
+            // alice's own challenge, declined, does not answer bob's for her.
+            a.Do(Challenge(Friends(a, "bob"), "bob"));
+            b.WaitFor("alice\\nrequests to challenge you");
+            b.Do("tap PopUpPanel OnRejectButtonClickListener");
+            a.Until(() => a.Screen().Contains("oneButtonPanelText \"Your friend has declined\""));
+            a.Do("tap PopUpPanel OnOkButtonClickListener", "wait 1");
+            b.Do(List);
+            string challenge = Challenge(b.WaitFor("playerNameText \"alice\""), "alice");
+            b.Do(challenge);
+            a.Until(() => a.Screen().Contains(Asked));
+            Assert.DoesNotContain("Canvas/GameLayer", a.Do("wait 1"));
+
+            // Once the game is over, bob's next challenge reaches alice.
+            a.Do("tap PopUpPanel OnAgreeButtonClickListener");
+            TwoPlayerTests.Together(a, b, "battleTitleGo/playerTwoNameText \"bob\"", "battleTitleGo/playerTwoNameText \"alice\"");
+            a.Do("wait 1");
+            b.Do("wait 1");
+            TwoPlayerTests.Finish(a, b);
+            a.Do("tap SettlemenPanel OnCloseButtonClickListener", "wait 2");
+            b.Do("tap SettlemenPanel OnCloseButtonClickListener", "wait 2", List);
+            b.Do(Challenge(b.WaitFor("playerNameText \"alice\""), "alice"));
+            a.Until(() => a.Screen().Contains(Asked));
         }
     }
 }
