@@ -8,6 +8,7 @@ namespace Tests
     public class FriendTests
     {
         const string List = "tap HomeLayer OnPlayWithFriendsBtnClickListener";
+        const string Asked = "twoButtonPanelText \"bob\\nrequests to challenge you\"";
 
         /// <summary>
         /// The lines of the friend list's row that shows that name.
@@ -113,7 +114,6 @@ namespace Tests
             using var a = new Game("alice", s);
             a.Do(TwoPlayerTests.Tutorial);
             LogIn(a, "alice");
-            const string Asked = "twoButtonPanelText \"bob\\nrequests to challenge you\"";
 
             // alice never opens her friend list: each challenge comes to her on the home layer.
             b.Do(List);
@@ -201,7 +201,6 @@ namespace Tests
             using var a = new Game("alice", s);
             a.Do(TwoPlayerTests.Tutorial);
             LogIn(a, "alice");
-            const string Asked = "twoButtonPanelText \"bob\\nrequests to challenge you\"";
 
             // alice's own challenge, declined, does not answer bob's for her.
             a.Do(Challenge(Friends(a, "bob"), "bob"));
