@@ -1226,8 +1226,9 @@ public class GameLayerController : MonoBehaviour
             playerTwoProgressBarPercentBef = (float)gamePlayer.getCurrentExpInThisLevel(gamePlayer.getLevel()) / (float)gamePlayer.getAllExpInThisLevel(gamePlayer.getLevel());
             playerTwoLevelBef = gamePlayer.getLevel();
             // The opponent is credited with every answer we did not find, pvpTotalScore - myScore.
-            // This includes words nobody claimed.
-            gamePlayer.exp += GetExpByScore(pvpTotalScore - myScore);
+            // This includes words nobody claimed. isWinBattle is our win, so its bonus of 3 is
+            // not the opponent's.
+            gamePlayer.exp += GetExpByScore(pvpTotalScore - myScore) - (isWinBattle ? 3 : 0);
             playerTwoProgressBarPercentAft = (float)gamePlayer.getCurrentExpInThisLevel(gamePlayer.getLevel()) / (float)gamePlayer.getAllExpInThisLevel(gamePlayer.getLevel());
             playerTwoLevelAft = gamePlayer.getLevel();
 
@@ -1274,7 +1275,8 @@ public class GameLayerController : MonoBehaviour
         }
         
         // The swipe state is reset last, so the line and popup from the winning word are cleared
-        // under the panel.
+        // under the panel. A swipe still held ends here too, as its trail is gone.
+        isStartDrawLine = false;
         RevertToInitialState();
     }
 
@@ -1500,10 +1502,10 @@ public class GameLayerController : MonoBehaviour
             // Both candidate points lie on the start-end line, one past endPoint and one before
             // it. The farther one from startPoint is picked, so the curve bulges beyond the last
             // block, away from the pointer.
-            v31.x = endPoint.x + distance / (1 + k * k);
+            v31.x = endPoint.x + distance / Mathf.Sqrt(1 + k * k);
             v31.y = k * (v31.x - endPoint.x) + endPoint.y;
 
-            v32.x = endPoint.x - distance / (1 + k * k);
+            v32.x = endPoint.x - distance / Mathf.Sqrt(1 + k * k);
             v32.y = k * (v32.x - endPoint.x) + endPoint.y;
         }
 

@@ -126,8 +126,10 @@ public class HowToPlayLayerController : PanelController, IBeginDragHandler, IEnd
         {
             pageIndex--;
             IndexHandler();
-            // The jump ends any snap still easing toward a dragged-to page.
+            // The jump ends any snap still easing toward a dragged-to page, and a later drag that
+            // cannot turn the page snaps back to this one.
             isHasDrag = false;
+            targetHorizontalPosition = pageArray[pageIndex];
             // The buttons jump straight to the page with no easing.
             scrollRect.horizontalNormalizedPosition = pageArray[pageIndex];
         }
@@ -145,6 +147,7 @@ public class HowToPlayLayerController : PanelController, IBeginDragHandler, IEnd
             pageIndex++;
             IndexHandler();
             isHasDrag = false;
+            targetHorizontalPosition = pageArray[pageIndex];
             scrollRect.horizontalNormalizedPosition = pageArray[pageIndex];
         }
     }

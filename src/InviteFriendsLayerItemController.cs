@@ -41,11 +41,10 @@ public class InviteFriendsLayerItemController : MonoBehaviour
             {
                 //有guest头像库随机设置头像
                 Sprite headSprite = ResourcesManager.Instance.GetAvatar(GameInfo._instance.GuestAvatarNameList[Random.Range(0, GameInfo._instance.GuestAvatarNameList.Count)]);
-                if (headSprite == null)
+                if (headSprite != null)
                 {
-                    return;
+                    playerIconImage.overrideSprite = headSprite;
                 }
-                playerIconImage.overrideSprite = headSprite;
             }
             else
             {
@@ -61,11 +60,10 @@ public class InviteFriendsLayerItemController : MonoBehaviour
                 {
                     headSprite = ResourcesManager.Instance.GetAvatar(GameInfo._instance.FBAvatarNameList[Random.Range(0, GameInfo._instance.FBAvatarNameList.Count)]);
                 }
-                if (headSprite == null)
+                if (headSprite != null)
                 {
-                    return;
+                    playerIconImage.overrideSprite = headSprite;
                 }
-                playerIconImage.overrideSprite = headSprite;
             }
         }
 

@@ -479,11 +479,12 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 
 	public void EventMatchAgain()
 	{
-		// An online rematch keeps playerList and rebuilds the host and slots from the room
+		// An online rematch empties playerList and rebuilds the host and slots from the room
 		// sequence. A local rematch only resets the timing flags.
 		if (!NetWorkManager.IsGameLocal)
 		{
 			this.EventClearAgainGameData();
+			GameInfo._instance.playerList.Clear();
 			global::System.Collections.Generic.List<ulong> randomSequence = PVPSdk.PVPGlobal.room.randomSequence;
 			// Slot 0 of randomSequence decides the host. The host writes its own details into
 			// playerList[0] and the guest into playerList[1], so both sides agree on slots as long

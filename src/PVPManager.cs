@@ -73,13 +73,8 @@ public class PVPManager : MonoBehaviour
                 // Guests get a fixed avatar from their id modulo the list count. For example, id
                 // 17 with 5 avatars gives index 2.
                 avatar = ResourcesManager.Instance.GetAvatar(GameInfo._instance.GuestAvatarNameList[(int)player.id % GameInfo._instance.GuestAvatarNameList.Count]);
-                if (avatar == null)
-                {
-                    // A missing sprite returns from the whole method, so level, name and flag are
-                    // not set either.
-                    return;
-                }
-                else
+                // A missing sprite leaves the icon as it was; level, name and flag are still set.
+                if (avatar != null)
                 {
                     playerIconImage.sprite = avatar;
                 }
@@ -88,11 +83,7 @@ public class PVPManager : MonoBehaviour
             else
             {
                 Sprite avatar = ResourcesManager.Instance.GetAvatar(player.imgUrl);
-                if (avatar == null)
-                {
-                    return;
-                }
-                else
+                if (avatar != null)
                 {
                     playerIconImage.sprite = avatar;
                 }
@@ -104,18 +95,13 @@ public class PVPManager : MonoBehaviour
         }
         if (nameText != null)
         {
-            if (string.IsNullOrEmpty(player.name))
+            // An empty name leaves the name text as it was; the flag is still set.
+            if (!string.IsNullOrEmpty(player.name))
             {
-                return;
-            }
-            else
-            {
-                if (player.name.Contains("guest"))
+                if (player.name.StartsWith("guest"))
                 {
                     string value = player.name;
-                    // Skips the first five characters of the name, so the name is expected to
-                    // start with "guest". A "guest" found later in a shorter name gives odd output
-                    // or throws.
+                    // Skips the leading "guest".
                     string name = value.Substring(5);
                     nameText.text = "Guest_" + name;
                 }

@@ -51,8 +51,13 @@ public class PopUpPanelController : PanelController
 		popUpPanelType = type;
 		// Stops any pending Close coroutine so a dialog opened during another dialog's fade-out is
 		// not hidden when that older coroutine finishes. This works only because Close is started
-		// by name.
+		// by name. The click guards that Close would have reset are reset here instead.
 		StopCoroutine("Close");
+		hadClickOkButton = false;
+		hadClickAgreeButton = false;
+		hadClickRejectButton = false;
+		hadClickCloseButton = false;
+		hadClickCancelButton = false;
 		switch(popUpPanelType)
 		{	
 			case PopUpPanelType.InviteFriendReceive:
@@ -192,8 +197,8 @@ public class PopUpPanelController : PanelController
 	/// </summary>
 	public void OnOkButtonClickListener()
 	{
-		// Each button has its own guard against repeated clicks. The guards are reset only when
-		// Close finishes after its delay.
+		// Each button has its own guard against repeated clicks. The guards are reset when Close
+		// finishes after its delay, or when the next dialog opens before that.
 		if(hadClickOkButton)
 		{
 			return;
@@ -269,12 +274,10 @@ public class PopUpPanelController : PanelController
 		switch(popUpPanelType)
 		{
 			case PopUpPanelType.InviteFriendReceive:
-				// When matchType is not 2, the handler returns before OnBackBtnClick. The dialog
-				// stays open and hadClickRejectButton stays set, so later Reject clicks do
-				// nothing.
+				// When matchType is not 2, the challenge is not answered; the dialog still closes.
 				if(GameInfo._instance.matchType != 2)
 				{
-					return;
+					break;
 				}
 				NetWorkManager.Instance.AnswerChallengeToFriend(false);
 				NetWorkManager.Instance.ResetChallenge();
@@ -334,11 +337,10 @@ public class PopUpPanelController : PanelController
 		switch(popUpPanelType)
 		{
 			case PopUpPanelType.InviteFriendReceive:
-				// As with Reject, when matchType is not 2 the dialog stays open and
-				// hadClickCloseButton stays set.
+				// As with Reject, when matchType is not 2 the dialog closes unanswered.
 				if(GameInfo._instance.matchType != 2)
 				{
-					return;
+					break;
 				}
 				NetWorkManager.Instance.AnswerChallengeToFriend(false);
 				NetWorkManager.Instance.ResetChallenge();

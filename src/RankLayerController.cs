@@ -198,32 +198,27 @@ public class RankLayerController : PanelController
             // Players without an avatar URL get a guest avatar picked by player id modulo the list
             // size, e.g. id 13 with 4 names picks index 1; the list must not be empty.
             iconTexture = ResourcesManager.Instance.GetAvatar(GameInfo._instance.GuestAvatarNameList[(int)info.playerId % GameInfo._instance.GuestAvatarNameList.Count]);
-            if (iconTexture == null)
+            // A missing sprite leaves the icon as it was; the rest of the row is still filled.
+            if (iconTexture != null)
             {
-                // A missing sprite returns early, so flag, name, level, rank, wins and ratio keep
-                // their previous values.
-                return;
+                playerOneIconImage.sprite = iconTexture;
             }
-            playerOneIconImage.sprite = iconTexture;
         }
 
         if (!string.IsNullOrEmpty(info.countryCode))
         {
             Sprite nationTexture = null;
             nationTexture = ResourcesManager.Instance.GetCountryTexture(info.countryCode.ToLower());
-            if (nationTexture == null)
+            if (nationTexture != null)
             {
-                return;
+                playerOneNationFlagImage.sprite = nationTexture;
             }
-            playerOneNationFlagImage.sprite = nationTexture;
         }
 
-        if (info.name.Contains("guest"))
+        if (info.name.StartsWith("guest"))
         {
             string name = info.name;
-            // Drops the first five characters, assuming the name starts with "guest"; Contains
-            // matches anywhere, so a shorter or differently placed match gives an odd or failing
-            // substring.
+            // Drops the leading "guest".
             string subname = name.Substring(5);
             playerOneNameText.text = "Guest_" + subname;
         }
@@ -595,8 +590,8 @@ public class RankLayerController : PanelController
     /// <param name="info"></param>
     private void RankLayerItemInit(GameObject rankLayerItemGo, PVPSdk.Leaderboards.LeaderboardMemberinfo info)
     {
-        // Shared by all three tabs; an early return on a missing avatar or flag sprite leaves the
-        // rest of a reused row showing the previous player's data.
+        // Shared by all three tabs; a missing avatar or flag sprite leaves only that image as it
+        // was, and the rest of a reused row still shows this player.
         RankLayerItemController rankLayerItemCtrl = rankLayerItemGo.GetComponent<RankLayerItemController>();
 
         if (!string.IsNullOrEmpty(info.avatar))
@@ -608,25 +603,23 @@ public class RankLayerController : PanelController
             Sprite iconTexture = null;
 
             iconTexture = ResourcesManager.Instance.GetAvatar(GameInfo._instance.GuestAvatarNameList[(int)info.playerId % GameInfo._instance.GuestAvatarNameList.Count]);
-            if (iconTexture == null)
+            if (iconTexture != null)
             {
-                return;
+                rankLayerItemCtrl.playerIconImage.sprite = iconTexture;
             }
-            rankLayerItemCtrl.playerIconImage.sprite = iconTexture;
         }
 
         if (!string.IsNullOrEmpty(info.countryCode))
         {
             Sprite nationTexture = null;
             nationTexture =  ResourcesManager.Instance.GetCountryTexture(info.countryCode.ToLower());
-            if (nationTexture == null)
+            if (nationTexture != null)
             {
-                return;
+                rankLayerItemCtrl.nationalFlagImage.sprite = nationTexture;
             }
-            rankLayerItemCtrl.nationalFlagImage.sprite = nationTexture;
         }
 
-        if (info.name.Contains("guest"))
+        if (info.name.StartsWith("guest"))
         {
             string name = info.name;
             string subname = name.Substring(5);
@@ -666,9 +659,8 @@ public class RankLayerController : PanelController
         {
             rankLayerItemCtrl.rankBgGo.SetActive(true);
             rankLayerItemCtrl.medalImageGo.SetActive(false);
+            rankLayerItemCtrl.rankText.text = info.order.ToString();
         }
-        // Runs for every row, so the number is shown even on medal rows after being cleared above.
-        rankLayerItemCtrl.rankText.text = info.order.ToString();
 
         rankLayerItemCtrl.winsText.text = "Wins:" + info.winTimes;
         if (info.winTimes == 0)

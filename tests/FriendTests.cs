@@ -121,6 +121,11 @@ namespace Tests
             string sb = b.Do(challenge);
             Assert.Contains("waittingPanelText \"Waiting your friend to join\"", sb);
             a.Until(() => a.Screen().Contains(Asked));
+            a.Do("tap PopUpPanel OnRejectButtonClickListener");
+            b.WaitFor("oneButtonPanelText \"Your friend has declined\"");
+            // Asked again while the first dialog still closes, she can decline again.
+            b.Do("tap PopUpPanel OnOkButtonClickListener", "wait 1", challenge);
+            a.Until(() => NetWorkManager.Instance.cacheChallenge != null);
             a.Do("tap PopUpPanel OnRejectButtonClickListener", "wait 1");
             b.WaitFor("oneButtonPanelText \"Your friend has declined\"");
             b.Do("tap PopUpPanel OnOkButtonClickListener", "wait 1");

@@ -44,19 +44,24 @@ namespace Tests
 
         const string Row = @"ScrollView/{0}ScrollView\(Clone\)/Viewport/Content/RankItem\(Clone\)/";
 
-        // The ranks of the rows the list shows, top to bottom.
+        static readonly string[] Medals = { "goldSprite", "sliverSprite", "bronzeSprite" };
+
+        // The ranks of the rows the list shows, top to bottom (a medal row shows its medal instead).
         static int[] Ranks(string screen, string list)
         {
-            return Regex.Matches(screen, string.Format(Row, list) + @"rankText ""(\d+)""").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+            return Regex.Matches(screen, string.Format(Row, list) + @"(?:medalImageGo/medalImage \[(\w+)\]|rankText ""(\d+)"")")
+                .Select(m => m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : Array.IndexOf(Medals, m.Groups[1].Value) + 1).ToArray();
         }
 
         static void AssertMedals(string screen, string list)
         {
             string row = string.Format(Row, list);
             Assert.Equal(3, Regex.Matches(screen, row + "medalImageGo/medalImage").Count);
-            Assert.Matches(row + @"medalImageGo/medalImage \[goldSprite\]\n[^\n]*/rankText ""1""", screen);
-            Assert.Matches(row + @"medalImageGo/medalImage \[sliverSprite\]\n[^\n]*/rankText ""2""", screen);
-            Assert.Matches(row + @"medalImageGo/medalImage \[bronzeSprite\]\n[^\n]*/rankText ""3""", screen);
+            // A medal row shows no rank number: its medal comes right before the avatar.
+            foreach (string medal in Medals)
+            {
+                Assert.Matches(row + @"medalImageGo/medalImage \[" + medal + @"\]\n[^\n]*" + row + "playerIconImage", screen);
+            }
             Assert.Matches(row + @"rankBgGo \[rankBgGo\]\n[^\n]*/rankText ""4""", screen);
         }
 
