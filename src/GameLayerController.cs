@@ -374,9 +374,9 @@ public class GameLayerController : MonoBehaviour
             PluginUtils.PluginTask(PluginTaskType.SendAdjustEvent, playGameTimesEventKey);
         }
 
-        // A gameType cast to 0 is the PVP mode. Answer blocks and control blocks are set up for
+        // A gameType of BattleType is the PVP mode. Answer blocks and control blocks are set up for
         // both daily and PVP.
-        if (GameInfo._instance.gameType == GameType.DailyChallenge || (int)GameInfo._instance.gameType == 0)
+        if (GameInfo._instance.gameType == GameType.DailyChallenge || GameInfo._instance.gameType == GameType.BattleType)
         {
             AnswerContainerController._instance.AnswerContainerInitSize(0.4f, rectTf);
             // ControlPanelBlockInit runs 0.05 s later, after the answer container is sized.
@@ -384,7 +384,7 @@ public class GameLayerController : MonoBehaviour
             AnswerContainerController._instance.AnswerContainerInit();
             wordsNum = GameInfo._instance.answerShowStrArr.Length;
 
-            if ((int)GameInfo._instance.gameType == 0)  // 如果是PVP模式
+            if (GameInfo._instance.gameType == GameType.BattleType)  // 如果是PVP模式
             {
                 if (NetWorkManager.IsGameFacebook)
                 {
@@ -1050,7 +1050,7 @@ public class GameLayerController : MonoBehaviour
 
         // In PVP a found word scores a point and is sent to the opponent before it is shown in our
         // colour, index 0.
-        if((int)GameInfo._instance.gameType == 0)   // 如果是PVP模式
+        if(GameInfo._instance.gameType == GameType.BattleType)   // 如果是PVP模式
         {
             myScore++;
             SetScoreText(myScore, opponentScore);
@@ -1088,7 +1088,7 @@ public class GameLayerController : MonoBehaviour
 
     private void RightOrderHandler()
     {
-        if ((int)GameInfo._instance.gameType == 0)  // 如果是PVP模式
+        if (GameInfo._instance.gameType == GameType.BattleType)  // 如果是PVP模式
         {
             // In PVP the end is checked after either player's find. The result panel follows after
             // 1 s, and after 2 s in daily mode.
@@ -2012,7 +2012,7 @@ public class GameLayerController : MonoBehaviour
                 break;
             case NetWorkManager.ResponseType.OTHER_LEAVE:
                 //确保在GameLayer界面
-                if (GameInfo._instance.currentLayer == CurrentLayer.GameLayer && (int)GameInfo._instance.gameType == 0)
+                if (GameInfo._instance.currentLayer == CurrentLayer.GameLayer && GameInfo._instance.gameType == GameType.BattleType)
                 {
                     // Once the settlement panel is open, that panel handles the leave in place of
                     // this layer.
@@ -2037,7 +2037,7 @@ public class GameLayerController : MonoBehaviour
                 break;
             case NetWorkManager.ResponseType.OTHER_LEAVE_LOSED_CONNECTION:
                 //确保在GameLayer界面
-                if (GameInfo._instance.currentLayer == CurrentLayer.GameLayer && (int)GameInfo._instance.gameType == 0)
+                if (GameInfo._instance.currentLayer == CurrentLayer.GameLayer && GameInfo._instance.gameType == GameType.BattleType)
                 {
                     if (GameInfo._instance.isInSettlemenPanel)
                     {
@@ -2128,7 +2128,7 @@ public class GameLayerController : MonoBehaviour
         if (!GameInfo._instance.isNeverRate)// 如果不是永不再次提示
         {
             int laterRateNumTemp;
-            if ((int)GameInfo._instance.gameType == 0)
+            if (GameInfo._instance.gameType == GameType.BattleType)
             {
                 // 获取battleLaterRateNum次数
                 laterRateNumTemp = PlayerPrefs.GetInt("battleLaterRateNum");
