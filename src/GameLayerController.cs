@@ -796,7 +796,7 @@ public class GameLayerController : MonoBehaviour
         int arrLength = pointList.Count;
         // A trailing pointer point is removed so the block centre becomes the last trail point.
         // Update measures pointer distance from that last point.
-        if (lastPointIsMousePoint != false)
+        if (lastPointIsMousePoint)
         {
             pointList.RemoveAt(arrLength - 1);
             arrLength--;
