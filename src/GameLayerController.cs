@@ -683,8 +683,7 @@ public class GameLayerController : MonoBehaviour
         dir = dir.normalized;
         this.dir = dir;
         // 速度
-        float speed = distance / speedRatio;
-        this.speed = speed;
+        this.speed = distance / speedRatio;
         StartCoroutine("Move");
     }
     #endregion
@@ -1154,8 +1153,7 @@ public class GameLayerController : MonoBehaviour
                 }
                 else
                 {
-                    string str = GetDailySaveStr(GameInfo._instance.dailyLevelStr);
-                    PlayerPrefs.SetString("dailyPassInfo", str);
+                    PlayerPrefs.SetString("dailyPassInfo", GetDailySaveStr(GameInfo._instance.dailyLevelStr));
                 }
                 GameInfo._instance.dailyIsLevelCompleted = true;
                 GameInfo._instance.dailyIsShowMedal = true;
