@@ -1038,12 +1038,12 @@ public class GameLayerController : MonoBehaviour
     private void SelectedRightOrder(int i)
     {
         isRightOrder = true;    // 顺序选的对
-        int num = 0;    // 被选字母的数量
-        // num adds up the lengths of all answers before slot i. For answers "ME" and "PET" and i =
-        // 2, num = 5.
+        int letterNum = 0;    // 被选字母的数量
+        // letterNum adds up the lengths of all answers before slot i. For answers "ME" and "PET" and i =
+        // 2, letterNum = 5.
         for (int j = 0; j < i; j++)
         {
-            num += GameInfo._instance.answerStrArr[j].Length;
+            letterNum += GameInfo._instance.answerStrArr[j].Length;
         }
         
 
