@@ -863,7 +863,7 @@ public class GameController : MonoBehaviour
                     RankLayerController._instance.SetOwnItemUi(lbInfos.list[i]);
                     // The player's own row is listed only when its order equals its place in the
                     // list (x + i + 1); otherwise only the own-item UI shows it.
-                    if ((long)lbInfos.list[i].order == x + i + 1)
+                    if (lbInfos.list[i].order == x + i + 1)
                     {
                         worldInfoList.Add(lbInfos.list[i]);
                     }
@@ -909,7 +909,7 @@ public class GameController : MonoBehaviour
                 if (lbInfos.list[i].playerId == GameInfo._instance.gamePlayer.id)
                 {
                     RankLayerController._instance.SetOwnItemUi(lbInfos.list[i]);
-                    if ((long)lbInfos.list[i].order == i + 1)
+                    if (lbInfos.list[i].order == i + 1)
                     {
                         friendInfoList.Add(lbInfos.list[i]);
                     }
@@ -935,7 +935,7 @@ public class GameController : MonoBehaviour
                 if (lbInfos.list[i].playerId == GameInfo._instance.gamePlayer.id)
                 {
                     RankLayerController._instance.SetOwnItemUi(lbInfos.list[i]);
-                    if ((long)lbInfos.list[i].order == x + i + 1)
+                    if (lbInfos.list[i].order == x + i + 1)
                     {
                         countryInfoList.Add(lbInfos.list[i]);
                     }
