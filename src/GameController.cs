@@ -824,9 +824,7 @@ public class GameController : MonoBehaviour
 
         GameInfo._instance.playerList[0].imgUrl = "Robot";
 
-        int tempAIExp = 0;
-
-        GameInfo._instance.playerList[0].exp = tempAIExp;
+        GameInfo._instance.playerList[0].exp = 0;
 
         MatchLayerController._instance.PlayerTwoInit(GameInfo._instance.playerList);
 
