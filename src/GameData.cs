@@ -129,12 +129,12 @@ public class GameData
         }
 
         string battleLevelData = string.Empty;
-        List<string> gameMeoores = new List<string>();
+        List<string> answerList = new List<string>();
         int arrLength = gameAnswerStrArr.Length;
 
         for (int i = 0; i < answerStrArr.Length; i++)
         {
-            gameMeoores.Add(answerStrArr[i]);
+            answerList.Add(answerStrArr[i]);
         }
 
 
@@ -145,8 +145,8 @@ public class GameData
             for (int i = 0; i < arrLength; i++)
             {
                 // The tutorial takes answers in order, so it plays the same way every time.
-                gameAnswerStrArr[i] = gameMeoores[0];
-                gameMeoores.RemoveAt(0);
+                gameAnswerStrArr[i] = answerList[0];
+                answerList.RemoveAt(0);
             }
         }
         else
@@ -155,9 +155,9 @@ public class GameData
             for (int i = 0; i < arrLength; i++)
             {
                 // Each picked word is removed, so the same word is never chosen twice.
-                int randIndex = Random.Range(0, gameMeoores.Count);
-                gameAnswerStrArr[i] = gameMeoores[randIndex];
-                gameMeoores.RemoveAt(randIndex);
+                int randIndex = Random.Range(0, answerList.Count);
+                gameAnswerStrArr[i] = answerList[randIndex];
+                answerList.RemoveAt(randIndex);
             }
         }
 
