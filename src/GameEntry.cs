@@ -98,9 +98,9 @@ public class GameEntry : MonoBehaviour
     {
 		GetShareOnlineConfigParam ();
 		// Any nonzero stored value counts as never rate; a missing key reads as 0.
-		int count = PlayerPrefs.GetInt("neverRateState");
+		int neverRateState = PlayerPrefs.GetInt("neverRateState");
 
-		if (count==0){
+		if (neverRateState==0){
 			GameInfo._instance.isNeverRate = false;
 		}else{
 			GameInfo._instance.isNeverRate = true;
