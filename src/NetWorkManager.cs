@@ -438,25 +438,25 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 
 	public bool EventMatchingGame(int versionCode)
 	{
-		int num = 5;
+		int option1 = 5;
 		int leaderboardScore = PVPManager._instance.GetLeaderboardScore();
-		int num2 = -100;
-		int num3 = 100;
-		int num4 = -1;
-		int num5 = -1;
-		int num6 = 5;
-		int num7 = 4;
+		int minDelta = -100;
+		int maxDelta = 100;
+		int option2 = -1;
+		int option3 = -1;
+		int option4 = 5;
+		int lowLevelLimit = 4;
 		int level = GameInfo._instance.gamePlayer.getLevel();
 		// Players at level 4 or below use -2 for both of these match arguments instead of -1. For
 		// example, level 3 sends -2 and -2, and level 5 sends -1 and -1.
-		if (level <= num7)
+		if (level <= lowLevelLimit)
 		{
-			num4 = -2;
-			num5 = -2;
+			option2 = -2;
+			option3 = -2;
 		}
 		// The score window is -100 to +100 around the player's leaderboard score. For example, a
 		// score of 1200 looks for opponents between 1100 and 1300.
-		if (PVPSdk.Lobby.OpMatchOpponentWithLobbyId(1, leaderboardScore, num2, num3, num, num4, num5, num6, 0, 0))
+		if (PVPSdk.Lobby.OpMatchOpponentWithLobbyId(1, leaderboardScore, minDelta, maxDelta, option1, option2, option3, option4, 0, 0))
 		{
 			// The result only shows whether the request was sent. The actual match arrives later
 			// through OnMatchResponse or OnMatchFinishedBroadcast.
