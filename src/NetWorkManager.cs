@@ -456,7 +456,7 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 		}
 		// The score window is -100 to +100 around the player's leaderboard score. For example, a
 		// score of 1200 looks for opponents between 1100 and 1300.
-		if (PVPSdk.Lobby.OpMatchOpponentWithLobbyId(1, leaderboardScore, minDelta, maxDelta, option1, option2, option3, option4, 0, 0))
+		if (PVPSdk.Lobby.OpMatchOpponentWithLobbyId(NetWorkManager.lobbyID, leaderboardScore, minDelta, maxDelta, option1, option2, option3, option4, 0, 0))
 		{
 			// The result only shows whether the request was sent. The actual match arrives later
 			// through OnMatchResponse or OnMatchFinishedBroadcast.
