@@ -279,8 +279,7 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 		GameInfo._instance.matchType = 1;
 		// Only a completed match continues. A response that is still in progress, or that has an
 		// error, is ignored here and waits for the finished broadcast.
-		bool flag = errorCode == 0 && isMatchFinished;
-		if (flag)
+		if (errorCode == 0 && isMatchFinished)
 		{
 			// EventMatchFinished sets up the game only if EventMatchingGame has already set
 			// IsPlayerMatched. If matching was cancelled in the meantime, it leaves the room
@@ -492,8 +491,7 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 			NetWorkManager.IsPlayerHost = (randomSequence[0] == PVPSdk.PVPGlobal.player.playerId);
 			for (int i = 0; i < randomSequence.Count; i++)
 			{
-				ulong num = randomSequence[i];
-				GameInfo._instance.playerList.Add(new GamePlayer(num));
+				GameInfo._instance.playerList.Add(new GamePlayer(randomSequence[i]));
 			}
 		}
 		else
@@ -538,8 +536,7 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 			NetWorkManager.IsPlayerHost = (randomSequence[0] == PVPSdk.PVPGlobal.player.playerId);
 			for (int i = 0; i < randomSequence.Count; i++)
 			{
-				ulong num = randomSequence[i];
-				GameInfo._instance.playerList.Add(new GamePlayer(num));
+				GameInfo._instance.playerList.Add(new GamePlayer(randomSequence[i]));
 			}
 			this.EventSendOriginGameInfo();
 		}
