@@ -90,7 +90,7 @@ public class FriendBattleController : MonoBehaviour
 			Debug.Log("friend");
 			NetWorkData.WordrawEvent data = new NetWorkData.WordrawEvent (); 
 			// Draw event type 3 accepts a draw request; type 4 in OnAgainstBtnOnclick rejects it.
-			data.type = 3;  
+			data.type = (int)GameMessageType.REMATCH_AGREE;  
 			NetWorkManager.Instance.SendNetMessage(data);
 		}else if(messageType == 2){
 
@@ -107,7 +107,7 @@ public class FriendBattleController : MonoBehaviour
 			NetWorkManager.Instance.AnswerChallengeToFriend (false);
 		}else if(messageType == 1){
 			NetWorkData.WordrawEvent drawEvent = new NetWorkData.WordrawEvent ();
-			drawEvent.type = 4;  
+			drawEvent.type = (int)GameMessageType.REMATCH_AGAINST;  
 			NetWorkManager.Instance.SendNetMessage(drawEvent);
 		}
 	}

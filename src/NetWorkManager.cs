@@ -564,7 +564,7 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 			wordrawEvent.level = GameInfo._instance.gamePlayer.getLevel();
 			wordrawEvent.seed = randSeed;
 			wordrawEvent.country = NetWorkManager.GetPlayer().countryCode;
-			wordrawEvent.type = 0;
+			wordrawEvent.type = (int)GameMessageType.STARTBATTLE;
 			wordrawEvent.battleLevelData = GameData.GetBattleLevelData(randSeed);
 			this.battleLevelDataStr = wordrawEvent.battleLevelData;
 			wordrawEvent.battleLevelDataShow = GameData.GetPVPAnswerStrArr(GameInfo._instance.answerStrArr);
@@ -581,7 +581,7 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 			wordrawEvent.exp = (int)GameInfo._instance.gamePlayer.exp;
 			wordrawEvent.level = GameInfo._instance.gamePlayer.getLevel();
 			wordrawEvent.country = NetWorkManager.GetPlayer().countryCode;
-			wordrawEvent.type = 0;
+			wordrawEvent.type = (int)GameMessageType.STARTBATTLE;
 		}
 		this.SendNetMessage(wordrawEvent);
 	}
@@ -660,7 +660,7 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 		{
 		// The guest takes the host's seed and board data and stores the host in slot 0. The host
 		// only stores the guest's profile in slot 1.
-		case 0:
+		case (int)GameMessageType.STARTBATTLE:
 			if (!NetWorkManager.IsPlayerHost)
 			{
 				PVPManager._instance.SetRandomBySeed(wordrawEvent.seed);
@@ -695,40 +695,40 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 			// StartBattleCoroutine uses the same order.
 			PVPManager._instance.InitBattleGameLayer(this.battleLevelDataStr);
 			break;
-		case 1:
+		case (int)GameMessageType.WORD:
 			GameLayerController._instance.OpponentSelectWordHandler(wordrawEvent.searchWord);
 			break;
-		case 2:
+		case (int)GameMessageType.REMATCH:
 			if (this.onRematchEvent != null)
 			{
 				this.onRematchEvent(wordrawEvent);
 			}
 			break;
-		case 3:
+		case (int)GameMessageType.REMATCH_AGREE:
 			if (this.onRematchAgreeEvent != null)
 			{
 				this.onRematchAgreeEvent(wordrawEvent);
 			}
 			break;
-		case 4:
+		case (int)GameMessageType.REMATCH_AGAINST:
 			if (this.onRematchAgarnstEvent != null)
 			{
 				this.onRematchAgarnstEvent(wordrawEvent);
 			}
 			break;
-		case 5:
+		case (int)GameMessageType.EMOJI_0:
 			GameLayerController._instance.ReceiveEmoji0FromOpponent();
 			break;
-		case 6:
+		case (int)GameMessageType.EMOJI_1:
 			GameLayerController._instance.ReceiveEmoji1FromOpponent();
 			break;
-		case 7:
+		case (int)GameMessageType.EMOJI_2:
 			GameLayerController._instance.ReceiveEmoji2FromOpponent();
 			break;
-		case 8:
+		case (int)GameMessageType.EMOJI_3:
 			GameLayerController._instance.ReceiveEmoji3FromOpponent();
 			break;
-		case 9:
+		case (int)GameMessageType.BATTLEDATA1:
 			// The guest only stores the level data from type 9. The battle starts when type 10
 			// arrives, so the two messages must arrive in that order.
 			if (!NetWorkManager.IsPlayerHost)
@@ -736,7 +736,7 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 				this.battleLevelDataStr = wordrawEvent.battleLevelData;
 			}
 			break;
-		case 10:
+		case (int)GameMessageType.BATTLEDATA2:
 			if (!NetWorkManager.IsPlayerHost)
 			{
 				this.battleAnswerStr = wordrawEvent.battleLevelDataShow;
@@ -760,13 +760,13 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 		// derive from the seed sent earlier.
 		gameEvent.battleLevelData = GameData.GetBattleLevelData(seed);
 		this.battleLevelDataStr = gameEvent.battleLevelData;
-		gameEvent.type = 9;
+		gameEvent.type = (int)GameMessageType.BATTLEDATA1;
 		this.SendNetMessage(gameEvent);
 		yield return new global::UnityEngine.WaitForSeconds(0.5f);
 		NetWorkData.WordrawEvent gameEvent2 = new NetWorkData.WordrawEvent();
 		gameEvent2.battleLevelDataShow = GameData.GetPVPAnswerStrArr(GameInfo._instance.answerStrArr);
 		this.battleAnswerStr = gameEvent2.battleLevelDataShow;
-		gameEvent2.type = 10;
+		gameEvent2.type = (int)GameMessageType.BATTLEDATA2;
 		this.SendNetMessage(gameEvent2);
 		yield return new global::UnityEngine.WaitForSeconds(0.5f);
 		this.StartBattleCoroutine();
