@@ -763,11 +763,11 @@ public class NetWorkManager : global::UnityEngine.MonoBehaviour
 		gameEvent.type = (int)GameMessageType.BATTLEDATA1;
 		this.SendNetMessage(gameEvent);
 		yield return new global::UnityEngine.WaitForSeconds(0.5f);
-		NetWorkData.WordrawEvent gameEvent2 = new NetWorkData.WordrawEvent();
-		gameEvent2.battleLevelDataShow = GameData.GetPVPAnswerStrArr(GameInfo._instance.answerStrArr);
-		this.battleAnswerStr = gameEvent2.battleLevelDataShow;
-		gameEvent2.type = (int)GameMessageType.BATTLEDATA2;
-		this.SendNetMessage(gameEvent2);
+		NetWorkData.WordrawEvent answerEvent = new NetWorkData.WordrawEvent();
+		answerEvent.battleLevelDataShow = GameData.GetPVPAnswerStrArr(GameInfo._instance.answerStrArr);
+		this.battleAnswerStr = answerEvent.battleLevelDataShow;
+		answerEvent.type = (int)GameMessageType.BATTLEDATA2;
+		this.SendNetMessage(answerEvent);
 		yield return new global::UnityEngine.WaitForSeconds(0.5f);
 		this.StartBattleCoroutine();
 		yield break;
