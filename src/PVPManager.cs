@@ -100,9 +100,8 @@ public class PVPManager : MonoBehaviour
             {
                 if (player.name.StartsWith("guest"))
                 {
-                    string value = player.name;
                     // Skips the leading "guest".
-                    string name = value.Substring(5);
+                    string name = player.name.Substring(5);
                     nameText.text = "Guest_" + name;
                 }
                 else
