@@ -422,7 +422,7 @@ public class PopUpPanelController : PanelController
 		}
 		isWaitting = false;
 		StopCoroutine("WaittingCircleCoroutine");
-		GameController._instance.panelControllerList.Remove(this as PanelController);
+		GameController._instance.panelControllerList.Remove(this);
 		// Presumably matches the length of the "out" animation. Hiding the panels earlier would
 		// cut the animation short.
 		yield return new WaitForSeconds(0.63f);
