@@ -246,12 +246,12 @@ public class PopUpPanelController : PanelController
 				GameLayerController._instance.isWinBattle = true;
 				break;
 			case PopUpPanelType.SettlementRematch:
-				NetWorkData.WordrawEvent feelEvent = new NetWorkData.WordrawEvent();
-				feelEvent.type = 3;
+				NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent();
+				message.type = 3;
 				// Type 3 accepts the rematch and carries the local player's experience, truncated
 				// to int. Close argument 3 differs from the 0 used on decline.
-				feelEvent.exp = (int)GameInfo._instance.gamePlayer.exp;
-				NetWorkManager.Instance.SendNetMessage(feelEvent);
+				message.exp = (int)GameInfo._instance.gamePlayer.exp;
+				NetWorkManager.Instance.SendNetMessage(message);
 
 				GameLayerController._instance.ClearCache();
 				SettlemenPanelController._instance.StartCloseCoroutine(3);
@@ -302,11 +302,11 @@ public class PopUpPanelController : PanelController
 				GameLayerController._instance.CompletedLevelHandler();
 				break;
 			case PopUpPanelType.SettlementRematch:
-				NetWorkData.WordrawEvent feelEvent = new NetWorkData.WordrawEvent();
+				NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent();
 				// Type 4 declines the rematch. It is sent before LeaveGame so the message can go
 				// out before the player leaves.
-				feelEvent.type = 4;
-				NetWorkManager.Instance.SendNetMessage(feelEvent);
+				message.type = 4;
+				NetWorkManager.Instance.SendNetMessage(message);
 				NetWorkManager.Instance.LeaveGame();
 				GameLayerController._instance.ClearCache();
 				SettlemenPanelController._instance.StartCloseCoroutine(0);
@@ -358,9 +358,9 @@ public class PopUpPanelController : PanelController
 				GameLayerController._instance.CompletedLevelHandler();
 				break;
 			case PopUpPanelType.SettlementRematch:
-				NetWorkData.WordrawEvent feelEvent = new NetWorkData.WordrawEvent();
-				feelEvent.type = 4;
-				NetWorkManager.Instance.SendNetMessage(feelEvent);
+				NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent();
+				message.type = 4;
+				NetWorkManager.Instance.SendNetMessage(message);
 				NetWorkManager.Instance.LeaveGame();
 				GameLayerController._instance.ClearCache();
 				SettlemenPanelController._instance.StartCloseCoroutine(0);
