@@ -68,17 +68,17 @@ public class MatchLayerController : MonoBehaviour {
 	}
 
 	void Start () {
-		float tempIndex = Vector3.Distance (matchPlayerIcon1Tf.localPosition, playerTopReferencePointTf.localPosition);
+		float distance = Vector3.Distance (matchPlayerIcon1Tf.localPosition, playerTopReferencePointTf.localPosition);
 		matchPlayerDir = playerTopReferencePointTf.localPosition - matchPlayerIcon1Tf.localPosition;
 		matchPlayerDir = matchPlayerDir.normalized;
 		// Speed is the distance from icon 1 to the top reference divided by arriveTime. For
 		// example, 300 units / 60 = 5 units per second, so a full climb takes about 60 seconds.
-		matchPlayerIconSpeed = tempIndex / arriveTime;
+		matchPlayerIconSpeed = distance / arriveTime;
 
-		tempIndex = Vector3.Distance (matchFlagIcon1Tf.localPosition, flagTopReferencePointTf.localPosition);
+		distance = Vector3.Distance (matchFlagIcon1Tf.localPosition, flagTopReferencePointTf.localPosition);
 		matchFlagDir = flagTopReferencePointTf.localPosition - matchFlagIcon1Tf.localPosition;
 		matchFlagDir = matchFlagDir.normalized; 
-		matchFlagSpeed = tempIndex / arriveTime;
+		matchFlagSpeed = distance / arriveTime;
 
 		// Both sprite arrays are shuffled before the first roll. Both must be non-empty, because
 		// the roll indexes them from 0.
