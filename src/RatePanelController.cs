@@ -38,15 +38,15 @@ public class RatePanelController : PanelController
 		if (GameInfo._instance.gameType == GameType.BattleType)
 		{
 			// A missing key reads as 0, so the first "later" stores 1.
-			int num = PlayerPrefs.GetInt("battleLaterRateNum");
-			num++;
-			PlayerPrefs.SetInt("battleLaterRateNum", num);
+			int laterRateNum = PlayerPrefs.GetInt("battleLaterRateNum");
+			laterRateNum++;
+			PlayerPrefs.SetInt("battleLaterRateNum", laterRateNum);
 		}
 		else
 		{
-			int num2 = PlayerPrefs.GetInt("dailyLaterRateNum");
-			num2++;
-			PlayerPrefs.SetInt("dailyLaterRateNum", num2);
+			int laterRateNum = PlayerPrefs.GetInt("dailyLaterRateNum");
+			laterRateNum++;
+			PlayerPrefs.SetInt("dailyLaterRateNum", laterRateNum);
 		}
 		base.StartCoroutine("Close");
 	}
