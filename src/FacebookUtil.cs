@@ -56,11 +56,11 @@ public class FacebookUtil {
 
 	public static void InviteFriends (OnResult handleResult) {
 		instance.curResult = handleResult;
-		string title = "Challenge me in this funny word game";
+		string message = "Challenge me in this funny word game";
 
 		FacebookDelegate<IAppRequestResult> callback = instance.HandleResult;
 
-		FB.AppRequest (title, null, null, null, null, string.Empty, string.Empty, callback);
+		FB.AppRequest (message, null, null, null, null, string.Empty, string.Empty, callback);
 	}
 
 	public static AccessToken GetCurAccessToken () {
