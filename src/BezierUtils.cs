@@ -5,7 +5,7 @@ public class BezierUtils
     /*
      * 求二阶贝塞尔的坐标点
      */
-    static Vector3 CalculateCubicBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
+    static Vector3 CalculateQuadraticBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
     {
         float u = 1 - t;
         float tt = t * t;
@@ -34,7 +34,7 @@ public class BezierUtils
         for (int i = 1; i <= segmentNum; i += 1)
         {
             float t = i / (float)segmentNum;
-            Vector3 pixel = CalculateCubicBezierPoint(t, startPoint, controlPoint, endPoint);
+            Vector3 pixel = CalculateQuadraticBezierPoint(t, startPoint, controlPoint, endPoint);
             path[i - 1] = pixel;
         }
 
