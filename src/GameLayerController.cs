@@ -1603,7 +1603,7 @@ public class GameLayerController : MonoBehaviour
     public void SendSelectedWordToOpponent()
     {
         NetWorkData.WordrawEvent wordDraw = new NetWorkData.WordrawEvent();
-        wordDraw.type = 1;
+        wordDraw.type = (int)GameMessageType.WORD;
         wordDraw.searchWord = selectedWordStr;
         NetWorkManager.Instance.SendNetMessage(wordDraw);
     }
@@ -1691,7 +1691,7 @@ public class GameLayerController : MonoBehaviour
 
         // Emoji message types 5 to 8 map to emoji indices 0 to 3.
         NetWorkData.WordrawEvent wordDraw = new NetWorkData.WordrawEvent();
-        wordDraw.type = 5;
+        wordDraw.type = (int)GameMessageType.EMOJI_0;
         NetWorkManager.Instance.SendNetMessage(wordDraw);
         // After the match, emojis appear on the win or lose panel. During play they appear in this
         // layer's own dialog.
@@ -1724,7 +1724,7 @@ public class GameLayerController : MonoBehaviour
         AudioManager._instance.playSound(AudioAction.NormalButton);
 
         NetWorkData.WordrawEvent wordDraw = new NetWorkData.WordrawEvent();
-        wordDraw.type = 6;
+        wordDraw.type = (int)GameMessageType.EMOJI_1;
         NetWorkManager.Instance.SendNetMessage(wordDraw);
         if (GameInfo._instance.emojiType == EmojiType.WinLayer)
         {
@@ -1755,7 +1755,7 @@ public class GameLayerController : MonoBehaviour
         AudioManager._instance.playSound(AudioAction.NormalButton);
 
         NetWorkData.WordrawEvent wordDraw = new NetWorkData.WordrawEvent();
-        wordDraw.type = 7;
+        wordDraw.type = (int)GameMessageType.EMOJI_2;
         NetWorkManager.Instance.SendNetMessage(wordDraw);
         if (GameInfo._instance.emojiType == EmojiType.WinLayer)
         {
@@ -1786,7 +1786,7 @@ public class GameLayerController : MonoBehaviour
         AudioManager._instance.playSound(AudioAction.NormalButton);
 
         NetWorkData.WordrawEvent wordDraw = new NetWorkData.WordrawEvent();
-        wordDraw.type = 8;
+        wordDraw.type = (int)GameMessageType.EMOJI_3;
         NetWorkManager.Instance.SendNetMessage(wordDraw);
         if (GameInfo._instance.emojiType == EmojiType.WinLayer)
         {

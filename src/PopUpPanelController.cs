@@ -247,7 +247,7 @@ public class PopUpPanelController : PanelController
 				break;
 			case PopUpPanelType.SettlementRematch:
 				NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent();
-				message.type = 3;
+				message.type = (int)GameMessageType.REMATCH_AGREE;
 				// Type 3 accepts the rematch and carries the local player's experience, truncated
 				// to int. Close argument 3 differs from the 0 used on decline.
 				message.exp = (int)GameInfo._instance.gamePlayer.exp;
@@ -305,7 +305,7 @@ public class PopUpPanelController : PanelController
 				NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent();
 				// Type 4 declines the rematch. It is sent before LeaveGame so the message can go
 				// out before the player leaves.
-				message.type = 4;
+				message.type = (int)GameMessageType.REMATCH_AGAINST;
 				NetWorkManager.Instance.SendNetMessage(message);
 				NetWorkManager.Instance.LeaveGame();
 				GameLayerController._instance.ClearCache();
@@ -359,7 +359,7 @@ public class PopUpPanelController : PanelController
 				break;
 			case PopUpPanelType.SettlementRematch:
 				NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent();
-				message.type = 4;
+				message.type = (int)GameMessageType.REMATCH_AGAINST;
 				NetWorkManager.Instance.SendNetMessage(message);
 				NetWorkManager.Instance.LeaveGame();
 				GameLayerController._instance.ClearCache();

@@ -301,7 +301,7 @@ public class SettlemenPanelController : PanelController {
 		} else {
 			NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent ();
 			// Message types: 2 asks for a rematch, 3 agrees, 4 refuses.
-			message.type = 2;
+			message.type = (int)GameMessageType.REMATCH;
 
 
 			int randSeed = PVPManager._instance.GetRandSeed ();
@@ -392,7 +392,7 @@ public class SettlemenPanelController : PanelController {
 
 	public void OnAgreeBtnOnlick(){
 		NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent ();
-		message.type = 3;
+		message.type = (int)GameMessageType.REMATCH_AGREE;
 		NetWorkManager.Instance.SendNetMessage (message);
 
 		rematchPanel.SetActive (false);
@@ -403,7 +403,7 @@ public class SettlemenPanelController : PanelController {
 	public void OnAgainstBtnOnclick(){
 		AudioManager._instance.playSound (AudioAction.NormalButton);
 		NetWorkData.WordrawEvent message = new NetWorkData.WordrawEvent ();
-		message.type = 4;
+		message.type = (int)GameMessageType.REMATCH_AGAINST;
 		NetWorkManager.Instance.SendNetMessage (message);
 
 		NetWorkManager.Instance.LeaveGame ();
