@@ -23,10 +23,25 @@ namespace Tests
 
         public TestServer(bool start = true)
         {
-            int httpPort = FreePort();
-            Stand = new GameServer(httpPort, FreePort(), "us");
-            Uri = "http://127.0.0.1:" + httpPort + "/";
-            if (start) Stand.Start();
+            // A port found free can be taken again before the server binds it (by the other pick
+            // or by a connection of another player), so a server started here tries fresh ports.
+            for (int tries = 1; ; tries++)
+            {
+                int httpPort = FreePort(), tcpPort;
+                do tcpPort = FreePort(); while (tcpPort == httpPort);
+                Stand = new GameServer(httpPort, tcpPort, "us");
+                Uri = "http://127.0.0.1:" + httpPort + "/";
+                if (!start) return;
+                try
+                {
+                    Stand.Start();
+                    return;
+                }
+                catch (Exception e) when (tries < 5 && (e is SocketException || e is HttpListenerException))
+                {
+                    Stand.Stop();
+                }
+            }
         }
 
         static int FreePort()
