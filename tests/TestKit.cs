@@ -27,9 +27,8 @@ namespace Tests
             // or by a connection of another player), so a server started here tries fresh ports.
             for (int tries = 1; ; tries++)
             {
-                int httpPort = FreePort(), tcpPort;
-                do tcpPort = FreePort(); while (tcpPort == httpPort);
-                Stand = new GameServer(httpPort, tcpPort, "us");
+                int httpPort = FreePort();
+                Stand = new GameServer(httpPort, FreePort(), "us");
                 Uri = "http://127.0.0.1:" + httpPort + "/";
                 if (!start) return;
                 try
